@@ -1,0 +1,22 @@
+using UnityEngine;
+
+public class Cinematic_End : BaseClass {
+	public Cinematic m_Cinematic;
+	
+	// Use this for initialization
+	void Awake () {
+		m_Cinematic.Show();
+	}
+	
+	// Update is called once per frame
+	void Update () {
+		InputManager inputManager = Singleton<InputManager>.Instance;
+		inputManager.UpdateInput();
+		if ( inputManager.IsClicking() ){
+			// False means the last page closed and the cinematic was destroyed.
+			if ( ! m_Cinematic.ShowNextPage() ){
+				Application.LoadLevel( "Main Menu" );
+			}
+		}
+	}
+}

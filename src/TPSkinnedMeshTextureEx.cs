@@ -1,0 +1,13 @@
+using UnityEngine;
+using TexturePacker;
+
+/// <summary>
+/// Unity adds TPHelper alongside, since this component requires it.
+/// </summary>
+[RequireComponent( typeof( TPHelper ) )]
+public class TPSkinnedMeshTextureEx : TPSkinnedMeshTexture {
+  /*
+  It's a good idea to use wrapper classes for your sprites like this.
+  It allows you define everything is Unity (prefabs, attributes, gui)
+  */
+}
