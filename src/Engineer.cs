@@ -6,7 +6,7 @@ public class Engineer : Character
 
 	private void Start()
 	{
-		m_CharacterType = Core.CharacterType.ENGINEER;
+		m_CharacterType = (int)Core.CharacterType.ENGINEER;
 	}
 
 	private void Update()

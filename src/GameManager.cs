@@ -946,12 +946,12 @@ public class GameManager : Singleton<GameManager> {
 		for(int i = 0; i < m_InventoryBackUp.Length; ++i) {
 			InventoryItem inventoryItem = m_InventoryBackUp[i];
 			if(inventoryItem.m_Item != null) {
-				if(inventoryItem.m_Item.Tag == (int)Core.Tools.HELICOPTER) {
+				if(inventoryItem.m_Item.Tag == (int)Core.ItemType.HELICOPTER) {
 					if(m_Helicopter) {
 						m_Helicopter.IsVisible = true;
 					}
 				}
-				else if(inventoryItem.m_Item.Tag == (int)Core.Tools.DIGGING_MACHINE) {
+				else if(inventoryItem.m_Item.Tag == (int)Core.ItemType.DRILLING_MACHINE) {
 					if(m_DrillingMachine) {
 						m_DrillingMachine.IsVisible = true;
 					}
@@ -980,13 +980,13 @@ public class GameManager : Singleton<GameManager> {
 		for(int i = 0; i < 5; ++i) {
 			Item itemFromPreparationScreen = preparationScreen.GetItemAt(i);
 			if(itemFromPreparationScreen != null) {
-				if(itemFromPreparationScreen.Tag == (int)Core.Tools.HELICOPTER) {
+				if(itemFromPreparationScreen.Tag == (int)Core.ItemType.HELICOPTER) {
 					if(m_Helicopter) {
 						m_Helicopter.IsVisible = true;
 						helicopterItem = itemFromPreparationScreen;
 					}
 				}
-				else if(itemFromPreparationScreen.Tag == (int)Core.Tools.DIGGING_MACHINE) {
+				else if(itemFromPreparationScreen.Tag == (int)Core.ItemType.DRILLING_MACHINE) {
 					if(m_DrillingMachine) {
 						m_DrillingMachine.IsVisible = true;
 						diggingMachineItem = itemFromPreparationScreen;

@@ -81,7 +81,7 @@ public class InGameInventorySlot : BaseClass
 
 
         // Chameleon items also show the remaining disguise time while a disguise is active.
-        if (item.Tag == Item.ItemTag.CAMELEON)
+        if (item.Tag == (int)Core.ItemType.DISGUISE)
         {
             Cameleon cameleon = Singleton<GameManager>.Instance.Cameleon;
             if (cameleon && cameleon.IsDisguised())

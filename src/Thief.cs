@@ -6,7 +6,7 @@ public class Thief : Character
 
 	private void Start()
 	{
-		m_CharacterType = Core.CharacterType.THIEF;
+		m_CharacterType = (int)Core.CharacterType.THIEF;
 	}
 
 	private void Update()

@@ -1,0 +1,53 @@
+// Starts the game as a new run of the host would: a fresh engine, a save folder of its own, the
+// game's static state back to a first launch; the output is kept for the test to read.
+using System;
+using System.IO;
+using System.Reflection;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+public static class Game
+{
+    static StringWriter s_Output;
+
+    public static string SaveFolder { get; private set; }
+
+    public static string Log { get { return s_Output.ToString(); } }
+
+    public static void Start(string scene)
+    {
+        NewSaveFolder();
+        Restart(scene);
+    }
+
+    // A new run on the same save folder.
+    public static void Restart(string scene)
+    {
+        ResetStatics();
+        s_Output = new StringWriter();
+        Console.SetOut(s_Output);
+        Host.Start(scene, SaveFolder);
+    }
+
+    public static void NewSaveFolder()
+    {
+        SaveFolder = Path.Combine(Path.GetTempPath(), "heist-tests", Guid.NewGuid().ToString("N"));
+        Directory.CreateDirectory(SaveFolder);
+        UnityEngine.Application.persistentDataPath = SaveFolder;
+        ResetStatics();
+    }
+
+    public static void Do(params string[] commands)
+    {
+        foreach (string command in commands)
+            Host.Execute(command);
+    }
+
+    static void ResetStatics()
+    {
+        typeof(Core).GetField("m_Core", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+        MainMenusManager.PreSelectedLevel = string.Empty;
+        MainMenusManager.UnlockAllLevels = false;
+    }
+}
