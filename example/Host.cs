@@ -68,7 +68,7 @@ public static class Host
                 Player.Run(Number(words[1]));
                 break;
             case "dump":
-                Console.Write(Dump(words.Length > 1 ? words[1] : null));
+                Console.Write(Dump(words.Length > 1 ? string.Join(" ", words, 1, words.Length - 1) : null));
                 break;
             case "quit":
                 return false;
@@ -185,10 +185,13 @@ public static class Host
                 text.Append(renderer.enabled ? " shown" : " hidden").Append(renderer.sharedMaterial != null ? " [" + renderer.sharedMaterial.name + "]" : "");
             AudioSource audio = go.audio;
             if (audio != null && audio.isPlaying)
-                text.Append(string.Format(CultureInfo.InvariantCulture, " playing(pitch {0:0.##})", audio.pitch));
+                text.Append(string.Format(CultureInfo.InvariantCulture, audio.volume < 1f ? " playing(pitch {0:0.##}, volume {1:0.##})" : " playing(pitch {0:0.##})", audio.pitch, audio.volume));
             ParticleSystem particles = go.particleSystem;
             if (particles != null && particles.isPlaying)
                 text.Append(" particles");
+            Camera camera = go.camera;
+            if (camera != null)
+                text.Append(string.Format(CultureInfo.InvariantCulture, " size {0:0.##}", camera.orthographicSize));
             text.Append('\n');
         }
         return text.ToString();

@@ -49,5 +49,6 @@ public static class Game
         typeof(Core).GetField("m_Core", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
         MainMenusManager.PreSelectedLevel = string.Empty;
         MainMenusManager.UnlockAllLevels = false;
+        SoundManager.IsMusicOn = true;
     }
 }
