@@ -1,4 +1,4 @@
-// The end cinematic scene "Cinematique_End".
+// The end cinematic scene "Cinematique_End": its pages turn on taps, then "Main Menu".
 using UnityEngine;
 
 public static partial class Scenes
@@ -6,5 +6,8 @@ public static partial class Scenes
     static void CinematicEnd()
     {
         MainCamera(5f);
+        Input();
+        Cinematic cinematic = Pages("Cinematic", 3);
+        Kit.Add<Cinematic_End>(Kit.Node("Cinematic_End")).m_Cinematic = cinematic;
     }
 }

@@ -8,6 +8,7 @@ public static partial class Scenes
 
     public static void Register()
     {
+        Layers();
         Player.RegisterScene("Intro", Intro);
         Player.RegisterScene("Main Menu", MainMenu);
         foreach (string level in Levels)

@@ -5,8 +5,8 @@ public class Cinematic : MonoBehaviour {
 	protected int m_CurrentPage;
 	protected GameObject m_Indication;
 	
-	// Use this for initialization
-	void Start ()
+	// Awake, so that the Indication is known before a Start shows the cinematic.
+	void Awake ()
 	{
 		foreach ( GameObject page in m_Pages ){
 			page.SetActive( false );

@@ -3,8 +3,8 @@ using UnityEngine;
 public class Cinematic_End : BaseClass {
 	public Cinematic m_Cinematic;
 	
-	// Use this for initialization
-	void Awake () {
+	// Start, not Awake: Show places the Indication, which the cinematic finds in its Awake.
+	void Start () {
 		m_Cinematic.Show();
 	}
 	

@@ -153,9 +153,9 @@ public class PreparationScreen : Singleton<PreparationScreen>
         set
         {
             GameObject cashEffect = transform.FindChild("Cash Effect").gameObject;
-            // Shows the amount spent as m_Money minus value; uint subtraction wraps around when
-            // the new value is higher, e.g. 1000 to 1200.
-            cashEffect.GetComponent<CashEffect>().ShowAt(transform.Find("Budget_Text").position, m_Money - value);
+            // Shows the amount spent as m_Money minus value, signed, so that money going up shows
+            // a negative amount, e.g. 1000 to 1200 shows -200.
+            cashEffect.GetComponent<CashEffect>().ShowAt(transform.Find("Budget_Text").position, (int)m_Money - (int)value);
 
             m_Money = value;
             m_MoneyText.text = m_Money + "$";

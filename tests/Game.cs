@@ -50,5 +50,8 @@ public static class Game
         MainMenusManager.PreSelectedLevel = string.Empty;
         MainMenusManager.UnlockAllLevels = false;
         SoundManager.IsMusicOn = true;
+        // GameManager's backups of the team and tools, and its replay mode, outlive a scene.
+        foreach (FieldInfo field in typeof(GameManager).GetFields(BindingFlags.NonPublic | BindingFlags.Static | BindingFlags.DeclaredOnly))
+            field.SetValue(null, field.FieldType.IsValueType ? Activator.CreateInstance(field.FieldType) : null);
     }
 }

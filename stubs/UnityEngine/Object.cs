@@ -87,9 +87,13 @@ namespace UnityEngine
             return (T)FindObjectOfType(typeof(T));
         }
 
+        // The array's element type is the type asked for, as Unity's is, so `as T[]` works.
         public static Object[] FindObjectsOfType(Type type)
         {
-            return new List<Object>(Player.FindAll(type)).ToArray();
+            List<Object> found = new List<Object>(Player.FindAll(type));
+            Object[] array = (Object[])Array.CreateInstance(type, found.Count);
+            found.CopyTo(array);
+            return array;
         }
 
         public static T[] FindObjectsOfType<T>() where T : Object

@@ -327,12 +327,14 @@ namespace UnityEngine
             }
         }
 
+        // A parent's OnDestroy runs while its children are still there (it may detach them to keep
+        // them), then the children go.
         static void MarkDestroyed(GameObject go)
         {
-            foreach (Transform child in go.transform.m_Children.ToArray())
-                MarkDestroyed(child.gameObject);
             foreach (Component c in go.m_Components.ToArray())
                 CallOnDestroy(c);
+            foreach (Transform child in go.transform.m_Children.ToArray())
+                MarkDestroyed(child.gameObject);
             foreach (Component c in go.m_Components)
                 c.m_Destroyed = true;
             go.m_Destroyed = true;
