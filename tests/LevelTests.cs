@@ -28,7 +28,7 @@ public class LevelTests
     }
 
     // A fresh level, scouting passed, the team and the tools bought, Validate twice.
-    static void Heist(string level, int[] characters, params int[] tools)
+    internal static void Heist(string level, int[] characters, params int[] tools)
     {
         Game.Start(level);
         if (level == "Level_1")
