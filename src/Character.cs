@@ -125,7 +125,7 @@ public abstract class Character : BaseClass
     // Interact did not replace it.
     if (m_SelectedInteractiveObject && !m_SelectedInteractiveObject.Interact(this))
     {
-      Debug.Log("THE DEV LOG : " + m_SelectedInteractiveObject.ToString());
+      Debug.Log("THE DEV LOG : " + interactionBackup.ToString());
       m_Timer.Hide();
       if (m_SelectedInteractiveObject == interactionBackup)
       {
