@@ -216,10 +216,10 @@ public class DoorOptical : InteractiveObject
     protected override void OnTriggerExitCustom(Character character)
     {
         // Decrease characters count
+        // Counts are unsigned; an exit without a matching enter would wrap around.
+        --m_CloseCharactersCount;
         if (this.m_IsActive == false)
         {
-            // Counts are unsigned; an exit without a matching enter would wrap around.
-            --m_CloseCharactersCount;
             // If no more characters around, close the door
             if (this.m_CloseCharactersCount == 0 && m_CloseGuardsCount == 0)
             {

@@ -152,7 +152,7 @@ public class Wall_Breakable : InteractiveObject
 					else
 					{
 						character.Trigger("Done");
-						Singleton<SoundManager>.Instance.Stop ("Sound_Explosion");
+						Singleton<SoundManager>.Instance.Play ("Sound_Explosion");
 						characterControl.SetCurrentMovement(CharacterControl.Movement.IDLE);
 						m_IsBroken = true;
 						m_IsActive = false;
