@@ -52,7 +52,10 @@ public static class Host
         switch (words[0])
         {
             case "tap":
-                Vector2 point = words.Length >= 3 ? new Vector2(Number(words[1]), Number(words[2])) : ScreenPoint(words[1]);
+                // A path may hold spaces ("Anchor A", "Ending Zone").
+                float x;
+                Vector2 point = words.Length == 3 && float.TryParse(words[1], NumberStyles.Float, CultureInfo.InvariantCulture, out x)
+                    ? new Vector2(x, Number(words[2])) : ScreenPoint(string.Join(" ", words, 1, words.Length - 1));
                 Touch(1, point);
                 break;
             case "slide":
@@ -82,6 +85,12 @@ public static class Host
     static float Number(string word)
     {
         return float.Parse(word, CultureInfo.InvariantCulture);
+    }
+
+    // An angle to a tenth of a degree, never "-0".
+    static double Degrees(float angle)
+    {
+        return Math.Round(angle, 1) + 0.0;
     }
 
     // One finger down for that many frames, then lifted.
@@ -177,6 +186,11 @@ public static class Host
                 continue;
             Vector3 p = go.transform.position;
             text.Append(name).Append(string.Format(CultureInfo.InvariantCulture, " ({0:0.##}, {1:0.##})", p.x, p.y));
+            Vector3 turn = go.transform.localEulerAngles, scale = go.transform.localScale;
+            if (turn != Vector3.zero)
+                text.Append(string.Format(CultureInfo.InvariantCulture, " turned ({0:0.#}, {1:0.#}, {2:0.#})", Degrees(turn.x), Degrees(turn.y), Degrees(turn.z)));
+            if (scale != Vector3.one)
+                text.Append(string.Format(CultureInfo.InvariantCulture, " scale ({0:0.##}, {1:0.##})", scale.x, scale.y));
             TextMesh mesh = go.GetComponent<TextMesh>();
             if (mesh != null)
                 text.Append(" text=\"").Append((mesh.text ?? "").Replace("\n", "\\n")).Append('"');
