@@ -108,14 +108,12 @@ public static partial class Scenes
         return anchor;
     }
 
-    // An interactive holder at (x, y) under parent (the object, its trigger, ActionIcon/Icon). The
-    // icon only takes taps: a climbing Chacker passes through the icons below it.
+    // An interactive holder at (x, y) under parent (the object, its trigger, ActionIcon/Icon).
     static T Placed<T>(string holderName, string name, Transform parent, float x, float y, float radius) where T : InteractiveObject
     {
         T target = Interactive<T>(holderName, name, x, y, radius);
         Transform holder = target.transform.parent;
         holder.SetParent(parent, true);
-        holder.Find("ActionIcon/Icon").collider2D.isTrigger = true;
         return target;
     }
 }

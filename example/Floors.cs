@@ -59,13 +59,11 @@ public static partial class Scenes
         return door;
     }
 
-    // The ActionIcon at that height over its holder; its box is a trigger, so that a character
-    // under a shown icon is not stopped by it.
+    // The ActionIcon at that height over its holder.
     static void RaiseIcon(Transform holder, float y)
     {
         Transform icon = holder.FindChild("ActionIcon");
         icon.localPosition = new Vector3(0f, y, 0f);
-        icon.FindChild("Icon").collider2D.isTrigger = true;
     }
 
     // The lift's clip (1 s): the door opens (frames 3 to 0), the occupant goes in or out at 0.5 s,

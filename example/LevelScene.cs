@@ -179,7 +179,8 @@ public static partial class Scenes
     }
 
     // An interactive object: a holder with the object (sprite, trigger of that radius, script) and
-    // its sibling ActionIcon/Icon above it.
+    // its sibling ActionIcon/Icon above it. The icon only takes taps: its box is a trigger, so that
+    // a character walking or climbing under it is not stopped.
     static T Interactive<T>(string holderName, string name, float x, float y, float radius) where T : InteractiveObject
     {
         GameObject holder = Kit.Node(holderName, null, x, y);
@@ -188,7 +189,7 @@ public static partial class Scenes
         Kit.Trigger(target, radius);
         GameObject icon = Kit.Node("Icon", Kit.Node("ActionIcon", holder.transform, 0f, 1.5f).transform);
         Kit.Sprite(icon);
-        Kit.Box(icon);
+        Kit.Box(icon).isTrigger = true;
         return Kit.Add<T>(target);
     }
 
