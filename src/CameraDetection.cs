@@ -44,7 +44,9 @@ public class CameraDetection : Controllable
 		}
 
 		// The cone ends must be computed before CreateFovMesh, which builds its vertices from
-		// m_Lend and m_Rend.
+		// m_Lend and m_Rend; they start from the markers.
+		m_R = this.transform.FindChild("R").position;
+		m_L = this.transform.FindChild("L").position;
 		this.UpdateFOV ();
 
 		// Subscription

@@ -110,12 +110,12 @@ public class GuardControl : BaseClass
             return;
         }
 
-        // A non-patrolling guard is forced to STAY every step and turns in place.
-        if (!m_IsPatroling)
+        // A non-patrolling guard stays and turns in place until it is neutralized.
+        if (!m_IsPatroling && m_MovementCurrent != Movement.NEUTRALIZED)
         {
             m_MovementCurrent = Movement.STAY;
         }
-        else if (m_MovementCurrent == Movement.WALK)
+        if (m_MovementCurrent == Movement.WALK)
         {
             Move();
         }

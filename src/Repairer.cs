@@ -155,7 +155,7 @@ public class Repairer : BaseClass
 					// Change the direction of the character
 					transform.localScale = new Vector3(direction.x * Mathf.Abs(transform.localScale.x), transform.localScale.y, transform.localScale.z);
 
-					float distance = m_Speed * Time.timeScale * Time.deltaTime;
+					float distance = m_Speed * Time.deltaTime;
 					// Clamping the step to the remaining distance stops the repairer from
 					// overshooting the target.
 					transform.parent.Translate(direction * Mathf.Min(distance, totalDistance));
@@ -219,7 +219,7 @@ public class Repairer : BaseClass
 						OnDetected(hitPosition);
 					}
 
-					float distance = m_Speed * Time.timeScale * Time.deltaTime;
+					float distance = m_Speed * Time.deltaTime;
 					transform.parent.Translate(direction * Mathf.Min(distance, totalDistance));
 
 					if (totalDistance < distance)
@@ -264,7 +264,7 @@ public class Repairer : BaseClass
 							OnDetected(hitPosition);
 						}
 
-						float distance = m_Speed * Time.timeScale * Time.deltaTime;
+						float distance = m_Speed * Time.deltaTime;
 						transform.parent.Translate(direction * Mathf.Min(distance, totalDistance));
 
 						if (totalDistance < distance)
