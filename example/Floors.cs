@@ -3,7 +3,8 @@
 // x = 1.5, floor x = 2.5), the two lifts of "Lifts" (ground x = 10, floor x = 8) and the trampoline
 // (ground x = 12, bouncing left onto the floor). Beyond it, under the open sky, the helicopter
 // (x = 14.5) and the drilling machine (x = 20.5, two paths under the ground, out at x = 16.5 and
-// 24.5) appear when they are bought.
+// 24.5) appear when they are bought. On the floor, an electrical box (x = 6.5) that the Thief cuts
+// with the pliers; its repairer, at home on the ground at x = 22, rides the lifts up to it and back.
 using UnityEngine;
 
 public static partial class Scenes
@@ -31,6 +32,7 @@ public static partial class Scenes
         Kit.Add<LiftGroup>(lifts.gameObject);
         LiftClip(FloorDoor<Lift>(lifts, "Lift0", "Lift", 10f, GroundTop));
         LiftClip(FloorDoor<Lift>(lifts, "Lift1", "Lift", 8f, FloorTop));
+        UpstairsBox(lifts);
 
         Trampoline_Bottom trampoline = Interactive<Trampoline_Bottom>("TrampolineSpot", "Trampoline_Bottom", 12f, GroundTop + 0.3f, 0.8f);
         trampoline.m_TimerMax = 2f;
@@ -57,6 +59,15 @@ public static partial class Scenes
         Kit.Quad(door.gameObject);
         RaiseIcon(holder, 0.9f);
         return door;
+    }
+
+    // The box on the wall of the floor (1 s with the pliers), and its repairer's path: the ground
+    // lift, the floor lift, the box.
+    static void UpstairsBox(Transform lifts)
+    {
+        ElectricalBox box = Switchboard<ElectricalBox>("ElectricalBox", "Box", 6.5f, 1f);
+        box.transform.parent.Translate(0f, FloorTop - GroundTop, 0f);
+        RepairerAt(22f, lifts.GetChild(0).gameObject, lifts.GetChild(1).gameObject, box.transform.parent.gameObject);
     }
 
     // The ActionIcon at that height over its holder.

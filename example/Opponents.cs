@@ -110,9 +110,10 @@ public static partial class Scenes
     }
 
     // The repairer waits hidden behind its door at home (the holder's parent); it walks to the box
-    // when the box is cut, at 2 units a second, and sees 5 units ahead (characters, walls). Its
-    // Animator's "PickUp", the donut eaten, ends in Repairer.Sleep.
-    static void RepairerAt(float x, GameObject toRepair)
+    // when the box is cut (its path: the lifts or stairs on the way, then the box), at 2 units a
+    // second, and sees 5 units ahead (characters, walls). Its Animator's "PickUp", the donut eaten,
+    // ends in Repairer.Sleep.
+    static void RepairerAt(float x, params GameObject[] path)
     {
         GameObject home = Kit.Node("RepairerHome", null, x, GroundTop + 0.8f);
         GameObject door = Kit.Node("RepairerDoor", home.transform, 0f, 0.2f, 1f);
@@ -131,7 +132,7 @@ public static partial class Scenes
         Exclamation(holder.transform);
         Repairer repairer = Kit.Add<Repairer>(sprite);
         repairer.m_Door = Kit.Add<RepairerDoor>(door);
-        repairer.m_PathA = new[] { toRepair };
+        repairer.m_PathA = path;
         repairer.m_PathB = repairer.m_PathC = repairer.m_PathD = repairer.m_PathE = new GameObject[0];
         repairer.m_Mask = CharacterMask | (1 << LayerWall);
         repairer.m_DetectionDistance = 5f;

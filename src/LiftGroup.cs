@@ -65,6 +65,7 @@ public class LiftGroup : BaseClass
 		if (IsUsed && m_Repairer == null) 
 		{
 			repairer.IsDetectedCharacterInLift = true;
+			repairer.StateCurrent = Repairer.State.WALK_AND_ARREST;
 			Singleton<GameManager>.Instance.LoseByGuard(repairer.transform.position);
 		} else 
 		{

@@ -6,7 +6,8 @@ using Xunit;
 // would, then the detection rules they rest on. Level_7: the Thief, the Engineer and the Cameleon;
 // shop slots 1 pliers, 2 disguise, 6 donut. The layout: a guard turning in place at x = -13, the
 // electrical box at 2.5 that switches the camera watching the ground around x = 6.5, the repairer's
-// home at 10, a guard patrolling from 14 to 18 (example/Opponents.cs); Level_3 has a scarecrow at 20.
+// home at 10, a guard patrolling from 14 to 18 (example/Opponents.cs); Level_3 has a scarecrow at 20;
+// Level_9 has a box on its floor (x = 6.5) that a repairer from the ground (x = 22) reaches by the lifts.
 public class OpponentTests
 {
     const int Thief = 0, Cameleon = 2;
@@ -204,6 +205,25 @@ public class OpponentTests
 
         AssertLosingScreen();
         Assert.InRange(TheRepairer.transform.position.x - Find("Thief").transform.position.x, 1.5f, 2.5f);
+    }
+
+    [Fact]
+    public void J26_ARepairerThatFindsTheThiefInALiftEndsTheLevel()
+    {
+        LevelTests.Heist("Level_9", new[] { Thief }, Pliers);
+        Game.Do("tap HUD/FastForward", "tap Stairs/Stairs0/Door", "tap HUD/FastForward");
+        Game.Do("tap Stairs/Stairs0/ActionIcon/Icon", "wait 1.5");
+        Game.Do("tap ElectricalBox/Box", "wait 2", "tap ElectricalBox/ActionIcon/Icon", "wait 1");
+        Assert.False(Get<ElectricalBox>("ElectricalBox/Box").IsActive());
+        Game.Do("slide 1000 360 280 360", "tap Lifts/Lift1/Lift", "wait 0.5", "tap Lifts/Lift1/ActionIcon/Icon", "wait 1");
+        Assert.True(Get<Thief>("Thief/ThiefSprite").IsHiddenByDoor);
+        Assert.Equal(Repairer.State.WALK, TheRepairer.StateCurrent);
+        Game.Do("tap HUD/FastForward");
+
+        Assert.Contains("Lost by guard", Game.Log);
+        Assert.True(TheRepairer.IsDetectedCharacterInLift);
+        Assert.Equal(10f, TheRepairer.transform.position.x, 3);
+        AssertLosingScreen();
     }
 
     [Fact]
