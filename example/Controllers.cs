@@ -43,20 +43,14 @@ public static partial class Scenes
                 wall.gameObject.layer = LayerWall;
                 Kit.Box(wall.gameObject, 0.6f, 2.5f);
                 Kit.Add<ParticleSystem>(Kit.Node("Smoke", wall.transform.parent));
-                GameObject getaway = Kit.Node("Van", Kit.Node("Van", null, 4.5f, GroundTop + 0.8f).transform);
-                Kit.Sprite(getaway);
-                Kit.Box(getaway, 1.5f, 1.6f).isTrigger = true;
-                Kit.Add<Van>(getaway);
+                Exit<Van>("Van", 4.5f, 1.5f);
                 break;
             case "Level_6":
                 Switch button = Switchboard<Switch>("Switch", "Switch", -2f, 0.5f);
                 button.m_TimerDuration = 5f;
                 Kit.Text(Kit.Node("Time", button.transform.parent.FindChild("ActionIcon")));
                 ControlledDoor("DoorRemote", 2f, button.gameObject);
-                GameObject tunnel = Kit.Node("Tunnel", Kit.Node("Tunnel", null, 3.5f, GroundTop + 0.8f).transform);
-                Kit.Sprite(tunnel);
-                Kit.Box(tunnel, 1f, 1.6f).isTrigger = true;
-                Kit.Add<TunnelEscape>(tunnel);
+                Exit<TunnelEscape>("Tunnel", 3.5f, 1f);
                 break;
             case "Level_8":
                 AirportComputer computer = Switchboard<AirportComputer>("AirportComputer", "AirportComputer", -2f, 1f);
@@ -149,5 +143,15 @@ public static partial class Scenes
         Kit.Node("Node0", path, vehicle.transform.localPosition.x, vehicle.transform.localPosition.y);
         for (int i = 0; i < offsets.Length; i++)
             Kit.Node("Node" + (i + 1), path, offsets[i].x, offsets[i].y);
+    }
+
+    // An exit the characters walk into: a holder at x on the ground with the object of the same
+    // name (sprite, trigger box of that width, script).
+    static T Exit<T>(string name, float x, float width) where T : Component
+    {
+        GameObject exit = Kit.Node(name, Kit.Node(name, null, x, GroundTop + 0.8f).transform);
+        Kit.Sprite(exit);
+        Kit.Box(exit, width, 1.6f).isTrigger = true;
+        return Kit.Add<T>(exit);
     }
 }
