@@ -65,7 +65,7 @@ public static class Host
                 Pinch(words.Length > 1 ? Number(words[1]) : 2f);
                 break;
             case "key":
-                Key((KeyCode)Enum.Parse(typeof(KeyCode), words[1], true));
+                Key((KeyCode)Enum.Parse(typeof(KeyCode), words[1], true), words.Length > 2 ? Number(words[2]) : 0f);
                 break;
             case "wait":
                 Player.Run(Number(words[1]));
@@ -103,11 +103,12 @@ public static class Host
         Player.Run(SettleSeconds);
     }
 
-    // A key pressed for one frame, then released.
-    public static void Key(KeyCode key)
+    // A key pressed for one frame and held that many seconds more, then released.
+    public static void Key(KeyCode key, float seconds = 0f)
     {
         Input.SetKey(key, true);
         Player.Step();
+        Player.Run(seconds);
         Input.SetKey(key, false);
         Player.Run(SettleSeconds);
     }

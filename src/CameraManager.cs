@@ -73,7 +73,8 @@ public class CameraManager : Singleton<CameraManager> {
 	
 	public void Zoom (float zoom)
 	{
-		m_Zoom = zoom;
+		// zoom is a 0..1 fraction of the maximum zoom, as ZoomPercentage gives it.
+		m_Zoom = zoom * m_MaximumZoom;
 		
 		m_Zoom = Mathf.Max(m_Zoom, 0.0f);
 		m_Zoom = Mathf.Min(m_Zoom, m_MaximumZoom);

@@ -377,12 +377,12 @@ public class GameManager : Singleton<GameManager> {
 						// Ugly method to clear preparation Screen icons
 						HidePreparationGlows();
 
+						preparationScreen.Hide();
+
 						CameraManager.Instance.ReturnToDefaultZoom();
 						// Ugly way to refresh camera on character.
 						CameraManager.Instance.SetPosition(InteractionManager.Instance.SelectedCharacter.transform.position);
 						CameraManager.Instance.CorrectCameraPosition();
-
-						preparationScreen.Hide();
 						
 						m_GameStateCurrent = GameState.IN_GAME;
 					}

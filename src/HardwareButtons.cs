@@ -18,7 +18,7 @@ public class HardwareButtons : MonoBehaviour {
 			Application.Quit();
 		}
 		
-		if(Input.GetKeyDown(KeyCode.Escape))
+		if(Input.GetKey(KeyCode.Escape))
 		{
 			if(!m_BackPressed)
 			{

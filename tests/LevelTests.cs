@@ -77,6 +77,8 @@ public class LevelTests
         Transform team = GameObject.Find("PreparationScreen/TeamBuilder").transform;
         Transform tools = GameObject.Find("PreparationScreen/InventoryBuilder").transform;
 
+        Game.Do("pinch 2");
+        float zoom = Camera.main.orthographicSize;
         Game.Do("tap HUD/Pause");
         Assert.Equal(-100f, Camera.main.transform.position.y);
         Game.Do("tap PreparationScreen/InventoryBuilderButton");
@@ -87,6 +89,7 @@ public class LevelTests
         Game.Do("tap PreparationScreen/ObservationButton");
 
         Assert.Equal(0f, Camera.main.transform.position.y);
+        Assert.Equal(zoom, Camera.main.orthographicSize, 3);
         Assert.NotNull(GameObject.Find("Reperage"));
         Assert.True(GameManager.Instance.IsInObservationMode());
     }
@@ -137,6 +140,8 @@ public class LevelTests
         Heist("Level_Arcade", new[] { 0, 1 }, 0, 1);
 
         Assert.True(GameManager.Instance.IsRunning());
+        // The view is on the Thief (x -7), held inside the scene's left bound at -15.
+        Assert.Equal(-15f + 5f * 16f / 9f, Camera.main.transform.position.x, 3);
         Assert.False(GameObject.Find("Thief/ThiefSprite").GetComponent<Thief>().IsHidden());
         Assert.False(GameObject.Find("Engineer/EngineerSprite").GetComponent<Engineer>().IsHidden());
         Assert.Null(GameObject.Find("Cameleon"));

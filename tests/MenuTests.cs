@@ -1,3 +1,4 @@
+using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -19,15 +20,6 @@ public class MenuTests
     static float Volume(string theme)
     {
         return GameObject.Find("MenuMainSoundManager/" + theme).audio.volume;
-    }
-
-    // "Main Menu" loaded again as a level loads it when the player goes home.
-    static void ReturnToMenuFrom(string level)
-    {
-        Game.Start("Main Menu");
-        MainMenusManager.PreSelectedLevel = level;
-        Application.LoadLevel("Main Menu");
-        Game.Do("wait 0.5");
     }
 
     [Fact]
@@ -160,7 +152,8 @@ public class MenuTests
     [Fact]
     public void J9_ComingBackFromALevelReopensTheStoryOnIt()
     {
-        ReturnToMenuFrom("Level_6");
+        LevelTests.Heist("Level_6", new[] { 0 });
+        Game.Do("tap HUD/Pause", "tap HUD/PauseScreen/Home_Button", "wait 0.5");
 
         Assert.True(Bool("Menus", "Story"));
         Assert.Equal("Frankfortune", Text(LevelName));
@@ -170,14 +163,28 @@ public class MenuTests
     }
 
     [Fact]
-    public void J10_BackKeyReturnsToTheMainMenu()
+    public void J10_BackKeyInALevelReturnsToTheMainMenuAndClearsTheReplay()
     {
-        ReturnToMenuFrom("Level_2");
+        LevelTests.Heist("Level_Arcade", new[] { 0 });
+        Game.Do("tap HUD/Pause", "tap HUD/PauseScreen/Replay_Button");
+        Assert.True(GameManager.Instance.IsRunning());
 
         Game.Do("key escape");
-
-        Assert.Equal(string.Empty, MainMenusManager.PreSelectedLevel);
-        Assert.False(Bool("Menus", "Story"));
         Assert.Equal("Main Menu", Application.loadedLevelName);
+        Assert.False(Bool("Menus", "Story"));
+        Game.Do("tap Menus/MenuMain/Button_Arcade", "wait 1");
+
+        Assert.True(GameManager.Instance.IsInObservationMode());
+    }
+
+    [Fact]
+    public void J10_BackKeyHeldTwoSecondsEndsTheRun()
+    {
+        Game.Start("Level_2");
+
+        Host.Run(new StringReader("key escape 3\ntap HUD/Pause\n"));
+
+        Assert.True(Player.QuitRequested);
+        Assert.DoesNotContain("> tap", Game.Log);
     }
 }

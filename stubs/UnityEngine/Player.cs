@@ -133,9 +133,10 @@ namespace UnityEngine
                 LoadScene(s_PendingLoad);
         }
 
+        // Frames for that long, none once the application has quit.
         public static void Run(float seconds)
         {
-            for (float t = 0f; t < seconds - 1e-4f; t += FrameLength)
+            for (float t = 0f; t < seconds - 1e-4f && !QuitRequested; t += FrameLength)
                 Step();
         }
 
