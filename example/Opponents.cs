@@ -2,10 +2,10 @@
 // x = -13 (left of the team); the electrical box on the wall at x = 2.5 (the Thief's pliers, 2 s)
 // that switches the security camera at (6.5, 2), whose cone meets the ground around x = 5.5..8.5;
 // the repairer's home and door at x = 10 (it comes out to repair the box); a guard patrolling from
-// x = 14 to 18; a wall at the world's end (x = 25). Level_3 has a scarecrow at x = 20 turning every
-// 3 s. The guards see 4 units ahead, the scarecrow 2, the repairer 5 (its field 4). Guards, the repairer and
-// their fields are on the layer "Guard": it meets the characters' layers and is in neither the
-// camera's masks (characters; ground and walls) nor the lasers' (ground or walls).
+// x = 14 to 18. Level_3 has a scarecrow at x = 20 turning every 3 s. The guards see 4 units ahead,
+// the scarecrow 2, the repairer 5 (its field 4). Guards, the repairer and their fields are on the
+// layer "Guard": it meets the characters' layers and is in neither the camera's masks (characters;
+// ground and walls) nor the lasers' (ground or walls).
 using UnityEngine;
 
 public static partial class Scenes
@@ -42,13 +42,6 @@ public static partial class Scenes
         GuardControl patrol = Guard("GuardPatrol", 14f);
         patrol.m_IsPatroling = true;
         patrol.m_B = new Vector2(18f, GroundTop + 0.8f);
-
-        // The world's end: a guard that slides on (the stand-in's ground has no friction) stops
-        // there.
-        GameObject wall = Kit.Node("EndWall", null, 25.2f, 0f);
-        wall.layer = LayerWall;
-        Kit.Box(wall, 0.4f, 6f);
-        Kit.Sprite(wall);
     }
 
     // A guard standing on the ground at x: the holder (body, box) and its sprite (GuardControl;

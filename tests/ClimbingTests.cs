@@ -22,6 +22,7 @@ public class ClimbingTests
     public void J24_WithCatPawsTheChackerClimbsToTheWindowPriesItAndGetsBehindTheWall()
     {
         LevelTests.Heist("Level_Arcade", new[] { 3 }, 9);
+        LevelTests.LookAtTheMiddle();
 
         Game.Do(TapAt(8f, -2.2f), "wait 3.5");
         Assert.Equal(5.1f, Chacker.position.x, 2);
@@ -42,6 +43,7 @@ public class ClimbingTests
     public void J24_TheChackerSneaksInTheLaserZoneWhereTheThiefJustWalks()
     {
         LevelTests.Heist("Level_Arcade", new[] { 0, 3 });
+        LevelTests.LookAtTheMiddle();
         Animator thief = GameObject.Find("Thief/ThiefSprite").GetComponent<Animator>();
         Animator chacker = GameObject.Find("Chacker/ChackerSprite").GetComponent<Animator>();
 
@@ -51,7 +53,7 @@ public class ClimbingTests
         Game.Do("tap Chacker", "tap LaserGate/LaserZone", "wait 2.5");
         Assert.InRange(Chacker.position.x, 2f, 4f);
         Assert.True(chacker.GetBool("Sneaking"));
-        Game.Do("tap ClimbingWall", "wait 0.5");
+        Game.Do("tap ClimbingWall", "wait 1");
 
         Assert.Equal(5.1f, Chacker.position.x, 2);
         Assert.False(chacker.GetBool("Sneaking"));
@@ -62,6 +64,7 @@ public class ClimbingTests
     public void AnAnchorOffersNoClimbWithoutCatPaws()
     {
         LevelTests.Heist("Level_Arcade", new[] { 3 });
+        LevelTests.LookAtTheMiddle();
 
         Game.Do("tap ClimbingWall", "wait 3.5");
 

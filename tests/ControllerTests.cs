@@ -39,6 +39,7 @@ public class ControllerTests
     public void J21_TheThiefCutsTheBoxWhichUnlocksTheRemoteDoorAndSwitchesTheCameraOff()
     {
         LevelTests.Heist("Level_3", new[] { 0 }, 1);
+        LevelTests.LookAtTheMiddle();
         Door_Remote door = Get<Door_Remote>("DoorRemote/Door_Remote");
         CameraDetection camera = Get<CameraDetection>("Camera/CameraDetection");
         Assert.True(door.IsActive);
@@ -76,6 +77,7 @@ public class ControllerTests
     public void J21_J28_TheSwitchOpensTheWayToTheTunnelWhichWins()
     {
         LevelTests.Heist("Level_6", new[] { 0 });
+        LevelTests.LookAtTheMiddle();
         Press("Switch/Switch", 2f);
         Game.Do("wait 1");
         Assert.False(Get<Door_Remote>("DoorRemote/Door_Remote").IsActive);
@@ -91,6 +93,7 @@ public class ControllerTests
     public void J21_J28_TheAirportComputerGreensTheLightDropsTheBagAndReadiesThePlaneWhichFliesAwayToWin()
     {
         LevelTests.Heist("Level_8", new[] { 0 });
+        LevelTests.LookAtTheMiddle();
         Plane plane = Get<Plane>("Plane/Plane");
         Assert.False(plane.IsActive());
         Press("AirportComputer/AirportComputer", 2f);
@@ -115,6 +118,7 @@ public class ControllerTests
     public void J28_WithTheAlarmTheSafesOpenerWinsWhenHeReachesTheVan()
     {
         LevelTests.Heist("Level_5", new[] { 1 }, 4);
+        LevelTests.LookAtTheMiddle();
         Game.Do("tap Safe/Safer", "wait 2.5", "tap WallPlain/ActionIcon/Icon", "wait 1");
         Assert.Contains("Alarm triggered by the sound of an explosion", Game.Log);
         Game.Do("tap Safe/ActionIcon/Icon", "wait 2.5");
@@ -182,6 +186,7 @@ public class ControllerTests
     public void TheVanWinsOnlyForTheOneWhoCarriesTheLootAfterTheAlarm()
     {
         LevelTests.Heist("Level_5", new[] { 1 }, 4);
+        LevelTests.LookAtTheMiddle();
         Game.Do("tap Safe/Safer", "wait 2.5", "tap WallPlain/ActionIcon/Icon", "wait 1", "tap Van/Van", "wait 2");
 
         Assert.InRange(X("Engineer"), 3f, 5f);

@@ -41,6 +41,7 @@ public class DoorTests
     public void J19_TheThiefPicksTheSimpleDoorWithTheHookThatIsUsedUp()
     {
         LevelTests.Heist("Level_10", new[] { 0 }, 0);
+        LevelTests.LookAtTheMiddle();
         Door_Simple door = Script<Door_Simple>("DoorSimple/Door_Simple");
         Assert.Equal("1", Counter(0));
 
@@ -60,6 +61,7 @@ public class DoorTests
     public void J19_TheEngineerBlowsTheSimpleDoorWithDynamiteAndTheAlarmStarts()
     {
         LevelTests.Heist("Level_10", new[] { 1 }, 5);
+        LevelTests.LookAtTheMiddle();
         Door_Simple door = Script<Door_Simple>("DoorSimple/Door_Simple");
 
         Use("DoorSimple", "Door_Simple", "2.9", "1");
@@ -77,6 +79,7 @@ public class DoorTests
     public void J19_TheCutElectricalBoxUnlocksTheRemoteDoorThatOpensForTheThiefAndClosesBehindHim()
     {
         LevelTests.Heist("Level_10", new[] { 0 }, 0, 1);
+        LevelTests.LookAtTheMiddle();
         Door_Remote door = Script<Door_Remote>("DoorRemote/Door_Remote");
         Use("DoorSimple", "Door_Simple", "3.2", "0.8");
         Game.Do("tap DoorRemote/Door_Remote", "wait 2");
@@ -102,6 +105,7 @@ public class DoorTests
     public void J19_TheCameleonScansTheOpticalDoorOpenAndItClosesBehindHer()
     {
         LevelTests.Heist("Level_10", new[] { 0, 2 }, 0, 1);
+        LevelTests.LookAtTheMiddle();
         DoorOptical door = Script<DoorOptical>("DoorOptical/Door_Optical");
         Game.Do("tap DoorSimple/Door_Simple", "tap HUD/Team/Slot1", "tap DoorSimple/Door_Simple", "tap HUD/Team/Slot0");
         Use("DoorSimple", "Door_Simple", "1.2", "0.8");
@@ -204,6 +208,7 @@ public class DoorTests
     public void AClosedDoorStopsAWalkingCharacterAndAnOpenOneLetsItThrough()
     {
         LevelTests.Heist("Level_10", new[] { 0 });
+        LevelTests.LookAtTheMiddle();
         Door_Simple door = Script<Door_Simple>("DoorSimple/Door_Simple");
 
         Game.Do("tap ElectricalBox/Box", "wait 3.2");
@@ -218,6 +223,7 @@ public class DoorTests
     public void AUsedUpToolNoLongerOffersItsAction()
     {
         LevelTests.Heist("Level_10", new[] { 1 }, 5);
+        LevelTests.LookAtTheMiddle();
         Use("DoorSimple", "Door_Simple", "2.9", "1");
 
         Game.Do("tap DoorRemote/Door_Remote", "wait 2");

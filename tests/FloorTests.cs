@@ -35,17 +35,17 @@ public class FloorTests
         return GameObject.Find(path).renderer.enabled;
     }
 
-    // The view slides right (the camera then shows x = 4 to 21), as a player looks for the objects
-    // beyond the first view.
+    // The view slides right (the camera then shows about x = 4 to 22), as a player looks for the
+    // objects beyond the first view.
     static void LookRight()
     {
-        Game.Do("slide 1000 360 280 360");
+        Game.Do("slide 1150 360 80 360");
     }
 
     // A long walk in fast forward, the last steps at normal speed.
     static void WalkTo(string path)
     {
-        Game.Do("tap HUD/FastForward", "tap " + path, "wait 0.5", "tap HUD/FastForward", "wait 1");
+        Game.Do("tap HUD/FastForward", "tap " + path, "wait 1", "tap HUD/FastForward", "wait 1");
     }
 
     static void TapWorld(float x, float y)
@@ -58,6 +58,7 @@ public class FloorTests
     public void J22_TheStairsTakeTheThiefUpToTheFloorAndBackDown()
     {
         LevelTests.Heist("Level_9", new[] { 0 });
+        LevelTests.LookAtTheMiddle();
 
         Game.Do("tap Stairs/Stairs0/Door", "wait 2.5");
         Assert.Equal("Action_Stairs_Up", Icon("Stairs/Stairs0"));

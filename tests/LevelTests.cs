@@ -36,6 +36,13 @@ public class LevelTests
         Prepare(characters, tools);
     }
 
+    // The heist opens on the selected character, at the level's left end; the view slides back to
+    // the level's middle (x = 0), as a player looks for the objects right of the team.
+    internal static void LookAtTheMiddle()
+    {
+        Game.Do("slide 820 360 460 360");
+    }
+
     static void Prepare(int[] characters, params int[] tools)
     {
         Game.Do("tap HUD/Pause");

@@ -75,6 +75,7 @@ public class OpponentTests
     public void J26_TheCameraSeesTheThiefWalkingUnderItAndRaisesTheAlarm()
     {
         LevelTests.Heist("Level_7", new[] { Thief });
+        LevelTests.LookAtTheMiddle();
 
         Game.Do("tap SecurityCamera/Camera");
         WaitFor(() => Manager.AlarmTriggered(), 7f);
@@ -90,6 +91,7 @@ public class OpponentTests
     public void J27_TheAlarmCountsDownThePoliceComeSevenSecondsBeforeTheEndAndAtZeroTheLevelIsLost()
     {
         LevelTests.Heist("Level_7", new[] { Thief });
+        LevelTests.LookAtTheMiddle();
         Game.Do("tap SecurityCamera/Camera", "wait 6");
         float left = float.Parse(Get<TextMesh>("HUD/Timer").text, CultureInfo.InvariantCulture);
         Assert.InRange(left, 8f, 10f);
@@ -111,6 +113,7 @@ public class OpponentTests
     public void J25_ADisguisedCameleonPassesUnderTheCameraUntilHerDisguiseRunsOut()
     {
         LevelTests.Heist("Level_7", new[] { Cameleon }, Disguise);
+        LevelTests.LookAtTheMiddle();
 
         Game.Do("tap HUD/Inventory/Slot0");
         Assert.Equal("Cameleon_Disguise", Find("Cameleon/CameleonSprite").renderer.sharedMaterial.name);
@@ -143,6 +146,25 @@ public class OpponentTests
 
         Assert.InRange(guard.position.x, -11.8f, -10f);
         AssertLosingScreen();
+    }
+
+    // The Thief walks up behind the guard, which turns and sees him less than 2 units away: it
+    // arrests him where it stands, and neither of them slides on after the loss.
+    [Fact]
+    public void AGuardThatSeesTheThiefCloseArrestsHimWhereItStands()
+    {
+        LevelTests.Heist("Level_7", new[] { Thief });
+        LookLeft();
+        Game.Do("tap GuardStay");
+        WaitFor(() => !Manager.IsRunning(), 6f);
+        Transform guard = Find("GuardStay").transform, thief = Find("Thief").transform;
+        Assert.InRange(thief.position.x - guard.position.x, 0f, 2f);
+        Game.Do("wait 3");
+
+        Assert.InRange(guard.position.x, -14f, -12f);
+        Assert.InRange(thief.position.x, -13f, -11f);
+        Assert.Equal(Scenes.GroundTop + 0.8f, guard.position.y, 2);
+        Assert.Equal(Scenes.GroundTop + 0.8f, thief.position.y, 2);
     }
 
     [Fact]
@@ -211,6 +233,7 @@ public class OpponentTests
     public void J26_ARepairerThatFindsTheThiefInALiftEndsTheLevel()
     {
         LevelTests.Heist("Level_9", new[] { Thief }, Pliers);
+        LevelTests.LookAtTheMiddle();
         Game.Do("tap HUD/FastForward", "tap Stairs/Stairs0/Door", "tap HUD/FastForward");
         Game.Do("tap Stairs/Stairs0/ActionIcon/Icon", "wait 1.5");
         Game.Do("tap ElectricalBox/Box", "wait 2", "tap ElectricalBox/ActionIcon/Icon", "wait 1");
@@ -230,6 +253,7 @@ public class OpponentTests
     public void J25_ARepairerThatAteTheDonutSleepsAndSeesTheThiefNoMore()
     {
         LevelTests.Heist("Level_7", new[] { Thief, Cameleon }, Pliers, Donut);
+        LevelTests.LookAtTheMiddle();
         Game.Do("tap Cameleon");
         TapGround(3.4f);
         Game.Do("wait 3.5", "tap HUD/Inventory/Slot1", "wait 1");
@@ -251,9 +275,12 @@ public class OpponentTests
     [Fact]
     public void ThePatrollingGuardWalksBetweenItsEndsAndTheStayingOneTurnsInPlace()
     {
-        LevelTests.Heist("Level_7", new[] { Thief });
-        Game.Do("tap HUD/FastForward", "tap HUD/FastForward");
+        Game.Start("Level_7");
         Transform patrol = Find("GuardPatrol").transform;
+        Game.Do("wait 1", "tap HUD/Pause", "wait 5");
+        Assert.InRange(patrol.position.x, 13f, 19f);
+        Game.Do("tap CharacterShop/ItemsOrigin/Item0", "tap PreparationScreen/ValidateButton", "tap PreparationScreen/ValidateButton");
+        Game.Do("tap HUD/FastForward", "tap HUD/FastForward");
         Transform stay = Find("GuardStay/GuardStaySprite").transform;
         float min = float.MaxValue, max = float.MinValue, stayFacing = stay.localScale.x;
         int stayTurns = 0;

@@ -1,8 +1,8 @@
 // Stand-in for part of the Unity engine: 2D physics, plain. Collider2D, BoxCollider2D and
 // CircleCollider2D as axis-aligned shapes (position, center and size scaled by the lossy scale,
 // rotation ignored), Rigidbody2D, Physics2D (gravity, raycasts, the layer collision matrix and the
-// fixed step that moves bodies and sends OnCollision*2D / OnTrigger*2D), RaycastHit2D, Collision2D
-// and ContactPoint2D.
+// fixed step that moves bodies, with Unity's default ground friction, and sends OnCollision*2D /
+// OnTrigger*2D), RaycastHit2D, Collision2D and ContactPoint2D.
 using System;
 using System.Collections.Generic;
 
@@ -484,11 +484,15 @@ namespace UnityEngine
         }
 
         // Gravity, then the move along x and then along y, each cut at the first solid collider in
-        // the way; a cut move stops the velocity along that axis and puts the pair in contact.
+        // the way; a cut move stops the velocity along that axis and puts the pair in contact. A
+        // body that rests on a collider below then loses horizontal speed to Unity's default
+        // friction (0.4), never past zero.
         static void Move(Rigidbody2D body, float dt, List<Entry> entries, List<Pair> contacts)
         {
+            const float Friction = 0.4f;
             Vector2 velocity = body.velocity + gravity * (body.gravityScale * dt);
             Vector2 moved = Vector2.zero;
+            bool resting = false;
             for (int axis = 0; axis < 2; axis++)
             {
                 float move = Get(velocity, axis) * dt;
@@ -527,8 +531,11 @@ namespace UnityEngine
                     AddContact(contacts, hit.mover.collider, hit.other.collider,
                         new ContactPoint2D(ContactPoint(hit.mover.shape, hit.other.shape, axis, move), normal));
                     velocity = axis == 0 ? new Vector2(0f, velocity.y) : new Vector2(velocity.x, 0f);
+                    resting |= axis == 1 && move < 0f;
                 }
             }
+            if (resting)
+                velocity.x = Mathf.Sign(velocity.x) * Mathf.Max(Mathf.Abs(velocity.x) - Friction * gravity.magnitude * dt, 0f);
             body.velocity = velocity;
             if (moved.x != 0f || moved.y != 0f)
             {
