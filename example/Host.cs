@@ -1,8 +1,10 @@
 // The Unity player's part, on the engine stand-in: loads the first scene, runs frames and turns
 // commands (one a line) into touches, keys and waits; `dump` prints the screen in words.
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
+using System.Linq;
 using System.Text;
 using UnityEngine;
 
@@ -37,8 +39,16 @@ public static class Host
         string line;
         while (!Player.QuitRequested && (line = input.ReadLine()) != null)
         {
-            if (!Execute(line))
-                break;
+            try
+            {
+                if (!Execute(line))
+                    break;
+            }
+            catch (ArgumentException e)
+            {
+                // A mistyped path or key: said, and the run goes on.
+                Console.WriteLine(e.Message);
+            }
         }
     }
 
@@ -195,14 +205,26 @@ public static class Host
             TextMesh mesh = go.GetComponent<TextMesh>();
             if (mesh != null)
                 text.Append(" text=\"").Append((mesh.text ?? "").Replace("\n", "\\n")).Append('"');
+            // A renderer shows the materials that are not fully transparent.
             Renderer renderer = go.renderer;
             if (renderer != null)
-                text.Append(renderer.enabled ? " shown" : " hidden").Append(renderer.sharedMaterial != null ? " [" + renderer.sharedMaterial.name + "]" : "");
+            {
+                List<string> seen = new List<string>();
+                foreach (Material material in renderer.sharedMaterials)
+                {
+                    if (material != null && material.color.a > 0f)
+                        seen.Add(material.name);
+                }
+                text.Append(renderer.enabled && seen.Count > 0 ? " shown" : " hidden").Append(seen.Count > 0 ? " [" + string.Join(", ", seen) + "]" : "");
+            }
+            Animator animator = go.GetComponent<Animator>();
+            if (animator != null && animator.TrueBools.Any())
+                text.Append(" {").Append(string.Join(", ", animator.TrueBools)).Append('}');
             AudioSource audio = go.audio;
             if (audio != null && audio.isPlaying)
                 text.Append(string.Format(CultureInfo.InvariantCulture, audio.volume < 1f ? " playing(pitch {0:0.##}, volume {1:0.##})" : " playing(pitch {0:0.##})", audio.pitch, audio.volume));
             ParticleSystem particles = go.particleSystem;
-            if (particles != null && particles.isPlaying)
+            if (particles != null && particles.isPlaying && particles.enableEmission)
                 text.Append(" particles");
             Camera camera = go.camera;
             if (camera != null)

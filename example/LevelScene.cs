@@ -166,7 +166,7 @@ public static partial class Scenes
     {
         Cameleon cameleon = sprite.GetComponent<Cameleon>();
         cameleon.m_Disguise = new Material { name = "Cameleon_Disguise" };
-        cameleon.m_DisguiseTime = 10f;
+        cameleon.m_DisguiseTime = 20f;
         Animator animator = sprite.GetComponent<Animator>();
         animator.AddEvent("Disguise", 0.5f, "Disguise");
         animator.AddEvent("Donut", 0.5f, "PositionLaxative");

@@ -57,7 +57,8 @@ public static partial class Scenes
         sprite.layer = LayerGuard;
         Kit.Sprite(sprite);
         Kit.Add<Animator>(sprite).AddEvent("Neutralize", 1f, "Sleep");
-        Kit.Add<ParticleSystem>(Kit.Node("Zzz", sprite.transform, 0f, 1f));
+        // The zzz plays on awake; GuardControl turns its emission off until the guard sleeps.
+        Kit.Add<ParticleSystem>(Kit.Node("Zzz", sprite.transform, 0f, 1f)).Play();
         Kit.Add<Light>(Kit.Node("Light", sprite.transform, 0.3f, 0.5f));
         Field(sprite.transform, "Field", 4f);
         Exclamation(holder.transform);
@@ -121,7 +122,7 @@ public static partial class Scenes
         Kit.Box(sprite, 0.8f, 1.6f).isTrigger = true;
         Kit.Add<Animator>(sprite).AddEvent("PickUp", 1f, "Sleep");
         Field(sprite.transform, "DetectionLimits", 4f);
-        Kit.Add<ParticleSystem>(Kit.Node("Zzz", holder.transform, 0f, 1f));
+        Kit.Add<ParticleSystem>(Kit.Node("Zzz", holder.transform, 0f, 1f)).Play();
         Exclamation(holder.transform);
         Repairer repairer = Kit.Add<Repairer>(sprite);
         repairer.m_Door = Kit.Add<RepairerDoor>(door);

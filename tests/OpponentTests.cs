@@ -117,13 +117,13 @@ public class OpponentTests
 
         Game.Do("tap HUD/Inventory/Slot0");
         Assert.Equal("Cameleon_Disguise", Find("Cameleon/CameleonSprite").renderer.sharedMaterial.name);
-        Assert.Equal("9", Get<TextMesh>("HUD/Inventory/Slot0/Timer").text);
+        Assert.Equal("19", Get<TextMesh>("HUD/Inventory/Slot0/Timer").text);
         Assert.Equal("0", Get<TextMesh>("HUD/Inventory/Slot0/Counter/CountContent").text);
         Game.Do("tap SecurityCamera/Camera", "wait 6");
         Assert.InRange(Find("Cameleon").transform.position.x, 6f, 7f);
-        Assert.Equal("2", Get<TextMesh>("HUD/Inventory/Slot0/Timer").text);
+        Assert.Equal("12", Get<TextMesh>("HUD/Inventory/Slot0/Timer").text);
         Assert.False(Manager.AlarmTriggered());
-        Game.Do("wait 3.5");
+        Game.Do("wait 13.5");
 
         Assert.Contains("Cancelling disguise", Game.Log);
         Assert.Equal("", Get<TextMesh>("HUD/Inventory/Slot0/Timer").text);
@@ -183,7 +183,7 @@ public class OpponentTests
         Assert.Null(Find("Laxative(Clone)"));
         Assert.True(Get<ParticleSystem>("GuardStay/GuardStaySprite/Zzz").enableEmission);
         Assert.True(guard.GetComponent<Animator>().GetBool("Sleep"));
-        Game.Do("wait 5");
+        Game.Do("wait 15");
         Assert.Contains("Cancelling disguise", Game.Log);
         Assert.True(guard.localScale.x > 0f);
         Assert.True(Manager.IsRunning());

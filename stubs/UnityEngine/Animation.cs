@@ -36,6 +36,8 @@ namespace UnityEngine
         HashSet<int> m_Triggers = new HashSet<int>();
         Dictionary<int, List<Binding>> m_Events = new Dictionary<int, List<Binding>>();
         List<Pending> m_Pending = new List<Pending>();
+        // Every name given, by its id, for the host to print.
+        static readonly Dictionary<int, string> s_Names = new Dictionary<int, string>();
 
         // FNV-1a over the characters: the same name gives the same id in every run.
         public static int StringToHash(string name)
@@ -46,7 +48,21 @@ namespace UnityEngine
                 hash ^= c;
                 hash *= 16777619;
             }
+            s_Names[(int)hash] = name;
             return (int)hash;
+        }
+
+        // The host's side: the names of the bools and triggers that are true.
+        public IEnumerable<string> TrueBools
+        {
+            get
+            {
+                foreach (KeyValuePair<int, bool> pair in m_Bools)
+                {
+                    if (pair.Value)
+                        yield return s_Names[pair.Key];
+                }
+            }
         }
 
         public void SetBool(string name, bool value)
