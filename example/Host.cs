@@ -4,7 +4,6 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
-using System.Linq;
 using System.Text;
 using UnityEngine;
 
@@ -218,8 +217,9 @@ public static class Host
                 text.Append(renderer.enabled && seen.Count > 0 ? " shown" : " hidden").Append(seen.Count > 0 ? " [" + string.Join(", ", seen) + "]" : "");
             }
             Animator animator = go.GetComponent<Animator>();
-            if (animator != null && animator.TrueBools.Any())
-                text.Append(" {").Append(string.Join(", ", animator.TrueBools)).Append('}');
+            string bools = animator != null ? string.Join(", ", animator.TrueBools) : "";
+            if (bools != "")
+                text.Append(" {").Append(bools).Append('}');
             AudioSource audio = go.audio;
             if (audio != null && audio.isPlaying)
                 text.Append(string.Format(CultureInfo.InvariantCulture, audio.volume < 1f ? " playing(pitch {0:0.##}, volume {1:0.##})" : " playing(pitch {0:0.##})", audio.pitch, audio.volume));
