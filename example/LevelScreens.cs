@@ -27,6 +27,7 @@ public static partial class Scenes
         Transform pauseScreen = Kit.Node("PauseScreen", hud.transform).transform;
         Kit.Text(Kit.Node("Time_Content", pauseScreen, 0f, 1.5f));
         Kit.Sprite(Kit.Node("Diamond", pauseScreen, 0f, 0.3f), 2);
+        Kit.Sprite(Kit.Node("Kiss", pauseScreen, 1f, 0.3f), 2);
         Button("Replay_Button", pauseScreen, -3f, -1.5f);
         Button("Buy_Button", pauseScreen, -1f, -1.5f);
         Button("Home_Button", pauseScreen, 1f, -1.5f);

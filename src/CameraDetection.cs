@@ -258,6 +258,10 @@ public class CameraDetection : Controllable
 
 	private void Rotate() {
 		float zAngle = this.transform.localEulerAngles.z; // Angles.z
+		// Euler angles run from 0 to 360; a turn below zero reads as negative, like the limits.
+		if (zAngle > 180) {
+			zAngle -= 360;
+		}
 
 		// Check if we reach limit
 		if (zAngle < m_MinAngle || zAngle > m_MaxAngle) {

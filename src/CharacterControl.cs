@@ -164,9 +164,11 @@ public class CharacterControl : BaseClass
     }
 
     protected void MoveTo(Vector2 target) {
-        // A bounce keeps its state; the new target is stored and used once the bounce ends.
+        // A bounce keeps its state; the new target is stored and used once the bounce ends. A new
+        // walk drops the movement queued for the previous target.
         if (m_MovementCurrent != Movement.BOUNCE) {
             m_MovementCurrent = Movement.WALK;
+            m_MovementNext = Movement.IDLE;
         }
         m_Target = target;
     }

@@ -123,6 +123,8 @@ public class Dialog : MonoBehaviour
     else
     {
       NextDialog();
+      // A closed dialog highlights nothing more.
+      return;
     }
 
     // Checked after the advance, so a highlight fires when the sentence count reaches its value.

@@ -7,6 +7,7 @@ using UnityEngine;
 public class DoorOptical : InteractiveObject
 {
 	protected bool m_IsOpen;
+	protected bool m_IsBroken;
 
 	protected uint m_CloseCharactersCount; 
 	protected uint m_CloseGuardsCount;
@@ -174,6 +175,9 @@ public class DoorOptical : InteractiveObject
 					{
 						light.Hide();
 					}
+					// What is left of it stays open for good.
+					m_IsOpen = true;
+					m_IsBroken = true;
 					// Update inventory
 					GameManager.Instance.UseTool(Core.Instance.GetItem(Core.ItemType.DYNAMITE));
 
@@ -354,7 +358,8 @@ public class DoorOptical : InteractiveObject
 
 	protected void SetOpen(bool state)
 	{
-		if (state != m_IsOpen)
+		// A blown door neither opens nor closes again.
+		if (state != m_IsOpen && !m_IsBroken)
 		{
 			m_IsOpen = state;
 			m_DoorLight[0].SetOpen(state);

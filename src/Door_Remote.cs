@@ -7,6 +7,7 @@ using UnityEngine;
 public class Door_Remote : Controllable 
 {
 	protected bool m_IsOpen;
+	protected bool m_IsBroken;
 
 	/// <summary>
 	/// Count of characters inside the trigger; the door stays open while this or the guard count is
@@ -139,6 +140,9 @@ public class Door_Remote : Controllable
 				// Deactivating the door stops remote toggling and lets nearby characters open the
 				// frame.
 				IsActive = false;
+				// What is left of it stays open for good.
+				m_IsOpen = true;
+				m_IsBroken = true;
 				Singleton<GameManager>.Instance.UseTool(Core.Instance.GetItem(Core.ItemType.DYNAMITE));
 				
 				// Play the explosion sound.
@@ -345,8 +349,8 @@ public class Door_Remote : Controllable
 		set
 		{
 			// Changes only on a real transition, so the sound and mesh update don't repeat while
-			// counts change.
-			if(value != m_IsOpen) 
+			// counts change; a blown door neither opens nor closes again.
+			if(value != m_IsOpen && !m_IsBroken) 
 			{
 				m_IsOpen = value;
 				

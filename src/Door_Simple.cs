@@ -6,6 +6,7 @@ using UnityEngine;
 public class Door_Simple : InteractiveObject 
 {
 	protected bool m_IsOpen;
+	protected bool m_IsBroken;
 
 	protected uint m_CloseCharactersCount;
 	protected uint m_CloseGuardsCount;
@@ -164,6 +165,9 @@ public class Door_Simple : InteractiveObject
 					SetActive(false);
 					// A blown door loses its light completely, whereas a picked door keeps it.
 					m_DoorLight.Hide();
+					// What is left of it stays open for good.
+					m_IsOpen = true;
+					m_IsBroken = true;
 
 					Singleton<GameManager>.Instance.UseTool(Core.Instance.GetItem(Core.ItemType.DYNAMITE));
 
@@ -392,8 +396,9 @@ public class Door_Simple : InteractiveObject
 	/// <param name="state">If set to <c>true</c> state.</param>
 	protected void SetOpen(bool state)
 	{
-		// Ignoring repeat requests avoids replaying sounds while the counts change.
-		if (state == m_IsOpen) {
+		// Ignoring repeat requests avoids replaying sounds while the counts change; a blown door
+		// neither opens nor closes again.
+		if (state == m_IsOpen || m_IsBroken) {
 			return;
 		}
 

@@ -749,6 +749,9 @@ public class GameManager : Singleton<GameManager> {
 
 	
 	public void PauseGame() {
+		// Fast forward is turned off before the clock stops, as turning it off sets the time scale
+		// back to 1; the pause screen's Resume turns it on again.
+		PauseFastForward();
 		// A time scale of 0 freezes scaled time. Update still runs, so the pause menu keeps
 		// answering clicks.
 		Time.timeScale = 0;

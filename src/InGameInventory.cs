@@ -37,7 +37,8 @@ public class InGameInventory : BaseClass
             else
             {
                 // Empty entries keep the slot background but grey it out; the stored m_Inventory
-                // entry is not cleared.
+                // entry is cleared, so the slot no longer answers clicks with the old item.
+                m_Inventory[i] = null;
                 InGameInventorySlot slot = m_Slots[i];
                 slot.ShowBackground();
                 slot.ShowWithGreyStyle();
@@ -85,7 +86,7 @@ public class InGameInventory : BaseClass
 
     public void ShowSlots()
     {
-        // Only slots that have held an item are shown.
+        // Only slots that hold an item are shown.
         for (int i = 0; i < m_Inventory.Length; i++)
         {
             InGameInventorySlot slot = m_Slots[i];

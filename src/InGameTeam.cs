@@ -34,8 +34,9 @@ public class InGameTeam : BaseClass
             }
             else
             {
-                // Empty entries grey the slot, but the previously stored member stays in
+                // Empty entries grey the slot and clear the previously stored member from
                 // m_Inventory.
+                m_Inventory[i] = null;
                 InGameTeamSlot slot = m_Slots[i];
                 slot.ShowBackground();
                 slot.ShowWithGreyStyle();
@@ -50,8 +51,7 @@ public class InGameTeam : BaseClass
             InGameTeamSlot slot = m_Slots[i];
             if (slot.gameObject.activeSelf && slot.IsClicked(contact))
             {
-                // May return a previously stored member even if that slot was later updated to
-                // empty.
+                // Null for a slot that was later updated to empty.
                 return m_Inventory[i]; 
             }
         }

@@ -31,7 +31,7 @@ public class LaserLight : MonoBehaviour {
 	
 	protected void UpdateMaterial() {
 		
-		if (! m_IsActive) {
+		if (m_IsActive) {
 			this.renderer.material = m_ActiveMaterial;
 		} else {
 			this.renderer.material = m_InactiveMaterial;

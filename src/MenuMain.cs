@@ -35,8 +35,8 @@ public class MenuMain : MonoBehaviour
     public void ManageContact(Vector2 contact)
     {
         // While one mode button plays its click animation, other clicks are ignored so only one
-        // menu transition starts. Highscores is not part of this check.
-        if (!m_ButtonArcade.IsAnimated && !m_ButtonStory.IsAnimated && !m_ButtonCredit.IsAnimated)
+        // menu transition starts.
+        if (!m_ButtonArcade.IsAnimated && !m_ButtonStory.IsAnimated && !m_ButtonCredit.IsAnimated && !m_ButtonHighscores.IsAnimated)
         {
             if (m_ButtonArcade.IsClicked(contact))
             {

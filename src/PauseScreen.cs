@@ -28,6 +28,7 @@ public class PauseScreen : BaseClass
 		m_TimeContent = transform.FindChild("Time_Content").GetComponent<TextMesh>();
 
 		m_Diamond = transform.FindChild("Diamond").GetComponent<Renderer>();
+		m_Kiss = transform.FindChild("Kiss").GetComponent<Renderer>();
 
 		m_ReplayButton = transform.FindChild("Replay_Button").gameObject;
         m_BuyButton = transform.FindChild("Buy_Button").gameObject;
@@ -90,6 +91,9 @@ public class PauseScreen : BaseClass
 	{
 		// Show diamond if current level have one
 		ChangeDiamondVisibility(isDiamondVisible);
+
+		// Show kiss if current level have one
+		ChangeKissVisibility(isKissVisible);
 
 		// Show the time 
 		ShowTime(time);

@@ -182,8 +182,8 @@ public class SoundManager : Singleton<SoundManager>
 
 	public void SwitchMusic()
 	{
-		// Because muting leaves the music playing, this branch is normally taken.
-		if(m_Music.isPlaying)
+		// Muting leaves the music playing at volume 0, so the volume tells whether it is on.
+		if(m_Music.volume > 0)
 		{
 			TurnOffMusic();
 		}

@@ -11,6 +11,7 @@ public class Window : InteractiveObject
 {
     // Protected members
     protected bool m_IsOpen;
+    protected bool m_IsBroken;
     protected uint m_CloseCharactersCount;
     protected uint m_CloseGuardsCount;
 
@@ -216,6 +217,8 @@ public class Window : InteractiveObject
                     charControl.SetCurrentMovement(CharacterControl.Movement.IDLE);
                     SetActive(false);
                     m_DoorLight.Hide();
+                    // What is left of it neither opens nor closes again.
+                    m_IsBroken = true;
                     GameManager.Instance.UseTool(Core.Instance.GetItem(Core.ItemType.DYNAMITE));
                     SoundManager.Instance.Play("Sound_Explosion");
                     // Play Explosion Effect
@@ -252,9 +255,10 @@ public class Window : InteractiveObject
     protected override void OnTriggerExitCustom(Character character)
     {
         // The count is unsigned: an exit without a matching enter would wrap around to
-        // uint.MaxValue and the window would never close again.
+        // uint.MaxValue and the window would never close again. It closes only once no character,
+        // guard or repairer is left inside.
         --m_CloseCharactersCount;
-        if (m_CloseCharactersCount == 0)
+        if (m_CloseCharactersCount == 0 && m_CloseGuardsCount == 0)
         {
             SetOpen(false);
         }
@@ -277,7 +281,7 @@ public class Window : InteractiveObject
     {
         // The same wrap-around risk applies here when an exit has no matching enter.
         --m_CloseGuardsCount;
-        if (m_CloseGuardsCount == 0)
+        if (m_CloseGuardsCount == 0 && m_CloseCharactersCount == 0)
         {
             SetOpen(false);
         }
@@ -384,11 +388,11 @@ public class Window : InteractiveObject
 
     /// <summary>
     /// The single place that changes the open state; it keeps m_IsOpen, the door light and the mesh
-    /// in step, and does nothing when the state is unchanged.
+    /// in step, and does nothing when the state is unchanged or the window is blown.
     /// </summary>
     protected void SetOpen(bool state)
     {
-        if (state != m_IsOpen)
+        if (state != m_IsOpen && !m_IsBroken)
         {
             m_IsOpen = state;
             m_DoorLight.SetOpen(state);

@@ -20,6 +20,11 @@ public class DoorTests
         return GameObject.Find(character).transform.position.x;
     }
 
+    static bool Playing(string sound)
+    {
+        return GameObject.Find("SoundManager/" + sound).audio.isPlaying;
+    }
+
     static string Counter(int slot)
     {
         return GameObject.Find("HUD/Inventory/Slot" + slot + "/Counter/CountContent").GetComponent<TextMesh>().text;
@@ -70,9 +75,29 @@ public class DoorTests
         Assert.False(door.renderer.enabled);
         Assert.Null(GameObject.Find("DoorSimple/Door_Light"));
         Assert.Equal("0", Counter(0));
+        Assert.False(door.IsOpaque());
         Game.Do("tap ElectricalBox/Box", "wait 1.5");
-
         Assert.InRange(X("Engineer"), 5.5f, 6.5f);
+        // The blown door is gone for good: walking back through it neither opens nor closes it.
+        Game.Do("tap Safe/Safer", "wait 2.5");
+
+        Assert.True(X("Engineer") < 1.5f);
+        Assert.False(Playing("Sound_Door_Closing"));
+        Assert.False(door.IsOpaque());
+    }
+
+    [Fact]
+    public void J19_TheBlownRemoteDoorHidesNothing()
+    {
+        LevelTests.Heist("Level_10", new[] { 1 }, 5, 5);
+        LevelTests.LookAtTheMiddle();
+        Door_Remote door = Script<Door_Remote>("DoorRemote/Door_Remote");
+        Use("DoorSimple", "Door_Simple", "2.9", "1");
+
+        Use("DoorRemote", "Door_Remote", "2", "1");
+
+        Assert.True(door.IsOpen);
+        Assert.False(door.IsOpaque());
     }
 
     [Fact]
@@ -127,6 +152,28 @@ public class DoorTests
         Assert.False(GameManager.Instance.AlarmTriggered());
     }
 
+    // The Thief opens the way; the Engineer blows the optical door, walks through it and back.
+    [Fact]
+    public void J19_TheBlownOpticalDoorNeitherClosesAgainNorHidesAnything()
+    {
+        LevelTests.Heist("Level_10", new[] { 0, 1 }, 0, 1, 5);
+        LevelTests.LookAtTheMiddle();
+        DoorOptical door = Script<DoorOptical>("DoorOptical/Door_Optical");
+        Game.Do("tap DoorSimple/Door_Simple", "tap HUD/Team/Slot1", "tap DoorSimple/Door_Simple", "tap HUD/Team/Slot0");
+        Use("DoorSimple", "Door_Simple", "1.2", "0.8");
+        Use("ElectricalBox", "Box", "1.5", "1");
+        Game.Do("tap HUD/Team/Slot1", "slide 1000 360 300 360");
+
+        Use("DoorOptical", "Door_Optical", "3", "1");
+        Assert.Contains(Explosion, Game.Log);
+        Assert.False(door.IsOpaque());
+        Game.Do("tap 1200 200", "wait 1.5", "tap 500 200", "wait 2");
+
+        Assert.True(X("Engineer") < 10f);
+        Assert.False(Playing("Sound_Door_Closing"));
+        Assert.False(door.IsOpaque());
+    }
+
     [Fact]
     public void J20_TheThiefPicksTheWindowAndClimbsThrough()
     {
@@ -178,6 +225,10 @@ public class DoorTests
         Assert.False(wall.renderer.enabled);
         Assert.False(wall.GetComponent<BoxCollider2D>().enabled);
         Assert.True(GameObject.Find("SoundManager/Sound_Explosion").audio.isPlaying);
+        // The blown window neither opens nor closes on his way back.
+        Game.Do("tap 1200 200", "wait 1.5");
+        Assert.True(X("Engineer") > -8f);
+        Assert.False(Playing("Sound_Door_Closing"));
     }
 
     // The Thief picks the window and drills the breakable wall; the Engineer walks through both and

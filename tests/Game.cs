@@ -44,6 +44,20 @@ public static class Game
             Host.Execute(command);
     }
 
+    // Taps in quick succession, a tenth of a second apart.
+    public static void Quickly(params string[] commands)
+    {
+        Host.SettleSeconds = 0.1f;
+        try
+        {
+            Do(commands);
+        }
+        finally
+        {
+            Host.SettleSeconds = 0.5f;
+        }
+    }
+
     static void ResetStatics()
     {
         typeof(Core).GetField("m_Core", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);

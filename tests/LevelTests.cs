@@ -67,8 +67,13 @@ public class LevelTests
         Assert.Equal("Touche la loupe pour preparer le casse.", Text("Dialog/Text/Text3"));
         Game.Do("tap 640 360");
         Assert.Equal("Le coffre est la !", Text("Dialog/Text/Text3"));
-        Game.Do("tap 640 360");
+        // The last sentence shows the safe; the view slid away stays where it is once the dialog
+        // closes.
+        Game.Do("wait 2", "slide 1200 360 100 360");
+        float x = Camera.main.transform.position.x;
+        Game.Do("tap 640 360", "wait 2");
         Assert.Null(GameObject.Find("Dialog"));
+        Assert.Equal(x, Camera.main.transform.position.x, 3);
 
         Game.Do("pinch 10", "slide 1200 360 100 360", "slide 1200 360 100 360", "slide 1200 360 100 360");
 
@@ -172,12 +177,37 @@ public class LevelTests
         Assert.Equal(-6f, GameObject.Find("Engineer").transform.position.x);
     }
 
+    // A tap elsewhere while the Thief walks to the safe for its action cancels the action: he walks
+    // there and waits for orders.
     [Fact]
-    public void J17_FastForwardRunsTheClockAHundredTimesFasterUntilTappedAgain()
+    public void J16_ATapWhileWalkingToAnActionSendsTheCharacterThereInstead()
+    {
+        Heist("Level_1", new[] { 0 });
+        LookAtTheMiddle();
+        Vector3 nearTheSafe = Camera.main.WorldToScreenPoint(new Vector3(-1.1f, 0f, 0f));
+        Game.Do(string.Format(System.Globalization.CultureInfo.InvariantCulture, "tap {0:0} 200", nearTheSafe.x), "wait 3");
+
+        Game.Quickly("tap Safe/ActionIcon/Icon", "tap 200 200");
+        Game.Do("wait 3");
+
+        Assert.True(GameObject.Find("Thief/ThiefSprite").GetComponent<CharacterControl>().IsWaitingForOrder());
+        Assert.True(GameObject.Find("Thief").transform.position.x < -3f);
+    }
+
+    // A pause stops the clock in fast forward too; resuming turns fast forward on again, and its
+    // button still toggles it.
+    [Fact]
+    public void J17_FastForwardRunsTheClockAHundredTimesFasterUntilTappedAgainAndAPauseStopsIt()
     {
         Heist("Level_Arcade", new[] { 0 });
 
         Game.Do("tap HUD/FastForward");
+        Assert.Equal(100f, Time.timeScale);
+        Game.Do("tap HUD/FastForward");
+        Assert.Equal(1f, Time.timeScale);
+        Game.Do("tap HUD/FastForward", "tap HUD/Pause");
+        Assert.Equal(0f, Time.timeScale);
+        Game.Do("tap HUD/Pause");
         Assert.Equal(100f, Time.timeScale);
         Game.Do("tap HUD/FastForward");
 
@@ -192,6 +222,9 @@ public class LevelTests
         Game.Do("tap HUD/Pause");
         Assert.Equal(0f, Time.timeScale);
         Assert.NotNull(GameObject.Find("HUD/PauseScreen"));
+        // No kiss in this level: its first, empty picture shows.
+        Material[] kiss = GameObject.Find("HUD/PauseScreen/Kiss").renderer.materials;
+        Assert.Equal(new[] { 1f, 0f }, new[] { kiss[0].color.a, kiss[1].color.a });
         Game.Do("tap HUD/PauseScreen/Sound_Button", "tap HUD/Pause");
         Assert.Equal(1f, Time.timeScale);
         Assert.Equal(0f, GameObject.Find("SoundManager/Music").audio.volume);

@@ -64,15 +64,19 @@ public class MenuTests
         Core.Instance.SaveGame();
         Game.Restart("Main Menu");
 
-        Game.Do("tap Menus/MenuMain/Button_Highscores");
+        // A tap on Arcade while the Highscores button plays its click starts nothing more.
+        Game.Quickly("tap Menus/MenuMain/Button_Highscores", "tap Menus/MenuMain/Button_Arcade");
+        Game.Do("wait 1");
+        Assert.Equal("Main Menu", Application.loadedLevelName);
         Assert.True(Bool("Menus", "Highscores"));
         Assert.Equal("1500$", Text("Menus/Highscores/Score0/Money"));
         Assert.Equal("02:10:00", Text("Menus/Highscores/Score0/Time"));
         Assert.Equal("1200$", Text("Menus/Highscores/Score1/Money"));
         Assert.Equal("0$", Text("Menus/Highscores/Score4/Money"));
-        Game.Do("tap Menus/Highscores/Button_Back");
+        Game.Do("tap Menus/Highscores/Button_Back", "wait 1");
 
         Assert.False(Bool("Menus", "Highscores"));
+        Assert.Equal("Main Menu", Application.loadedLevelName);
     }
 
     [Fact]

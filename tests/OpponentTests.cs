@@ -339,6 +339,25 @@ public class OpponentTests
         Assert.False(Manager.IsRunning());
     }
 
+    // A camera whose limits start below zero sweeps down to its minimum.
+    [Fact]
+    public void ARotatingCameraWithANegativeMinimumTurnsBelowZero()
+    {
+        Game.Start("Level_7");
+        Transform camera = Find("SecurityCamera/Camera").transform;
+        Get<CameraDetection>("SecurityCamera/Camera").m_MinAngle = -10f;
+
+        float lowest = 0f;
+        for (int i = 0; i < 70; i++)
+        {
+            Game.Do("wait 0.1");
+            float turn = camera.localEulerAngles.z;
+            lowest = Mathf.Min(lowest, turn > 180f ? turn - 360f : turn);
+        }
+
+        Assert.InRange(lowest, -10.5f, -9.5f);
+    }
+
     [Fact]
     public void TheCameraConeMeetsTheGroundUnderItsMarkersFromTheFirstFrame()
     {
