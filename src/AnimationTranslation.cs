@@ -21,7 +21,7 @@ public class AnimationTranslation : MonoBehaviour
 		m_TimeOfArrival				= 0.0f;
 		m_ElapsedTime				= 0.0f;
 		
-		// Speed is fixed at Start, so changes made in RestartAnimation do not affect m_Offset.
+		// RestartAnimation computes it again from the changed speed.
 		m_Offset 					= new Vector3(m_TranslationSpeed * 0.1f, 0.0f, 0.0f);
 	}
 	
@@ -63,5 +63,6 @@ public class AnimationTranslation : MonoBehaviour
 		float speedRange = m_TranslationSpeed / 100;
 		speedRange *= factor;
 		m_TranslationSpeed += speedRange;
+		m_Offset 					= new Vector3(m_TranslationSpeed * 0.1f, 0.0f, 0.0f);
 	}
 }

@@ -10,8 +10,8 @@ public class BaseClass : MonoBehaviour
     }
 
     /// <summary>
-    /// Scans every MonoBehaviour in the scene, so a component is listed once for every behaviour on
-    /// its GameObject; this is costly and best kept out of per-frame code.
+    /// Scans every MonoBehaviour in the scene and lists each one that implements the interface; this
+    /// is costly and best kept out of per-frame code.
     /// </summary>
     public static List<I> FindObjectsOfInterface<I>() where I : class
     {
@@ -20,7 +20,7 @@ public class BaseClass : MonoBehaviour
 
         foreach (MonoBehaviour behaviour in monoBehaviours)
         {
-            I component = behaviour.GetComponent(typeof(I)) as I;
+            I component = behaviour as I;
             if (component != null)
                 list.Add(component);
         }

@@ -858,10 +858,10 @@ public class GameManager : Singleton<GameManager> {
 				return;
 			}
 			Time.timeScale = m_FastForwardSpeed * 2f;
-			// The input delay is stretched by the speed factor, so contact timing stays about the
+			// The input delay is stretched by the clock's factor, so contact timing stays about the
 			// same in real time while the clock runs faster.
-			InputManager.Instance.m_ContactTimeDelay = m_ContactTimeDelayDefault * m_FastForwardSpeed;
-			SoundManager.Instance.ChangeAllPitches(m_FastForwardSpeed);
+			InputManager.Instance.m_ContactTimeDelay = m_ContactTimeDelayDefault * Time.timeScale;
+			SoundManager.Instance.ChangeAllPitches(Time.timeScale);
 		}
 		// The flag flips only after one branch has fully applied its settings. The early return
 		// above leaves the flag unchanged.

@@ -217,9 +217,15 @@ public class GameSave : ISerializable
         // Only the save data types may be created while reading the file.
         deserializer.Binder = new GameSaveBinder();
 
-        save = (GameSave)deserializer.Deserialize(openFileStream);
-
-        openFileStream.Close();
+        try
+        {
+            save = (GameSave)deserializer.Deserialize(openFileStream);
+        }
+        finally
+        {
+            // Closed even when the file can't be read.
+            openFileStream.Close();
+        }
 
         return save;
     }

@@ -232,6 +232,8 @@ public class GuardControl : BaseClass
 
 	void WaitAtTarget(Vector2 target) {
         m_Animator.SetFloat("Speed", 0f);
+        // The guard stops where it is while it waits.
+        this.transform.parent.rigidbody2D.velocity = new Vector2 (0, this.transform.parent.rigidbody2D.velocity.y);
 
 		float waitTime;
 		if (target == m_A) {

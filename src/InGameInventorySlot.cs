@@ -93,6 +93,10 @@ public class InGameInventorySlot : BaseClass
                 m_Timer.text = string.Empty ;
             }
         }
+        else
+        {
+            m_Timer.text = string.Empty;
+        }
 
     }
 

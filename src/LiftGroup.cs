@@ -70,7 +70,7 @@ public class LiftGroup : BaseClass
 		} else 
 		{
 			// If an animation already is played on this group of lift, don't do anything
-			if(!clickedLift.animation.isPlaying) 
+			if(!IsAnimated()) 
 			{
 				if (IsUsed) 
 				{

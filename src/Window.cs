@@ -338,17 +338,12 @@ public class Window : InteractiveObject
     public bool IsOpen
     {
         get { return m_IsOpen; }
-        // SetOpen already calls Open or Close on a change, so this setter plays the swap and its
-        // sound a second time.
+        // SetOpen calls Open or Close on a change, so the swap and its sound play once.
         set
         {
             if (value != m_IsOpen)
             {
                 SetOpen(value);
-                if (m_IsOpen)
-                    Open();
-                else
-                    Close();
             }
         }
     }

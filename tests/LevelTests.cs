@@ -301,13 +301,13 @@ public class LevelTests
         Assert.Equal(0f, music.volume);
         Prepare(new[] { 0 });
         Game.Do("tap HUD/FastForward");
-        Assert.Equal(50f, GameObject.Find("SoundManager/Sound_Win").audio.pitch);
+        Assert.Equal(100f, GameObject.Find("SoundManager/Sound_Win").audio.pitch);
 
         Game.Do("tap HUD/Pause");
         Assert.False(music.isPlaying);
         Game.Do("tap HUD/Pause");
         Assert.True(music.isPlaying);
-        Assert.Equal(50f, music.pitch);
+        Assert.Equal(100f, music.pitch);
         Game.Do("tap HUD/FastForward");
         OpenSafe();
 
