@@ -47,6 +47,7 @@ public static class Game
     // Taps in quick succession, a tenth of a second apart.
     public static void Quickly(params string[] commands)
     {
+        float settle = Host.SettleSeconds;
         Host.SettleSeconds = 0.1f;
         try
         {
@@ -54,7 +55,7 @@ public static class Game
         }
         finally
         {
-            Host.SettleSeconds = 0.5f;
+            Host.SettleSeconds = settle;
         }
     }
 

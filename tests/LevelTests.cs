@@ -184,8 +184,8 @@ public class LevelTests
     {
         Heist("Level_1", new[] { 0 });
         LookAtTheMiddle();
-        Vector3 nearTheSafe = Camera.main.WorldToScreenPoint(new Vector3(-1.1f, 0f, 0f));
-        Game.Do(string.Format(System.Globalization.CultureInfo.InvariantCulture, "tap {0:0} 200", nearTheSafe.x), "wait 3");
+        OpponentTests.TapGround(-1.1f);
+        Game.Do("wait 3");
 
         Game.Quickly("tap Safe/ActionIcon/Icon", "tap 200 200");
         Game.Do("wait 3");

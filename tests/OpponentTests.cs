@@ -33,7 +33,7 @@ public class OpponentTests
     static Repairer TheRepairer { get { return Get<Repairer>("RepairerHome/RepairerHolder/Repairer"); } }
 
     // A tap on the ground at x, which must be in view.
-    static void TapGround(float x)
+    internal static void TapGround(float x)
     {
         Vector3 at = Camera.main.WorldToScreenPoint(new Vector3(x, Scenes.GroundTop + 0.8f, 0f));
         Assert.InRange(at.x, 0f, Host.ScreenWidth);
