@@ -193,18 +193,18 @@ public class CameraManager : Singleton<CameraManager> {
 	
 	public bool IsBlockedByBounds (Vector2 direction)
 	{
-		Vector2 longestTraslation = GetLongestTranslation(direction);
+		Vector2 longestTranslation = GetLongestTranslation(direction);
 		// Blocked when the last SetPosition did not move the camera, or when every axis with a
 		// nonzero direction has no room left.
 		return (m_PositionPrevious == (Vector2)Camera.main.transform.position) ||
-					((direction.x == 0.0f || (direction.x < 0.0f && longestTraslation.x == 0.0f)) && 
-					(direction.y == 0.0f || (direction.y < 0.0f && longestTraslation.y == 0.0f))) ||
-					((direction.x == 0.0f || (direction.x < 0.0f && longestTraslation.x == 0.0f)) && 
-					(direction.y == 0.0f || (direction.y > 0.0f && longestTraslation.y == 0.0f))) ||
-					((direction.x == 0.0f || (direction.x > 0.0f && longestTraslation.x == 0.0f)) && 
-					(direction.y == 0.0f || (direction.y < 0.0f && longestTraslation.y == 0.0f))) ||
-					((direction.x == 0.0f || (direction.x > 0.0f && longestTraslation.x == 0.0f)) && 
-					(direction.y == 0.0f || (direction.y > 0.0f && longestTraslation.y == 0.0f)));
+					((direction.x == 0.0f || (direction.x < 0.0f && longestTranslation.x == 0.0f)) && 
+					(direction.y == 0.0f || (direction.y < 0.0f && longestTranslation.y == 0.0f))) ||
+					((direction.x == 0.0f || (direction.x < 0.0f && longestTranslation.x == 0.0f)) && 
+					(direction.y == 0.0f || (direction.y > 0.0f && longestTranslation.y == 0.0f))) ||
+					((direction.x == 0.0f || (direction.x > 0.0f && longestTranslation.x == 0.0f)) && 
+					(direction.y == 0.0f || (direction.y < 0.0f && longestTranslation.y == 0.0f))) ||
+					((direction.x == 0.0f || (direction.x > 0.0f && longestTranslation.x == 0.0f)) && 
+					(direction.y == 0.0f || (direction.y > 0.0f && longestTranslation.y == 0.0f)));
 	}
 	
 	public void ReturnToDefaultZoom ()

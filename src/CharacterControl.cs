@@ -276,7 +276,7 @@ public class CharacterControl : BaseClass
             m_ExternalAnimations.Rewind("Thief_Bounce");
             m_ExternalAnimations.transform.localPosition = new Vector2(0.0F, 0.0F);
             transform.parent.rigidbody2D.isKinematic = false;
-            Singleton<GameManager>.Instance.UnLockFastFoward();
+            Singleton<GameManager>.Instance.UnLockFastForward();
             m_PreviousState = Movement.IDLE;
             // Ends in FALL rather than IDLE so the landing check plays the landing sound and
             // resets the animator.

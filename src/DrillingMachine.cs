@@ -142,7 +142,7 @@ public class DrillingMachine : InteractiveObject
 				{
 					foreach(DrillingMachinePath drillingMachinePath in m_Paths)
 					{
-						drillingMachinePath.IsHightlighted = true;
+						drillingMachinePath.IsHighlighted = true;
 					}
 
 					character.Animator.SetBool("BackUsing", false);
@@ -165,7 +165,7 @@ public class DrillingMachine : InteractiveObject
 			{
 				foreach(DrillingMachinePath drillingMachinePath in m_Paths)
 				{
-					drillingMachinePath.IsHightlighted = false;
+					drillingMachinePath.IsHighlighted = false;
 				}
 
 				m_Animator.SetBool("Run", true);
@@ -174,7 +174,7 @@ public class DrillingMachine : InteractiveObject
 
 				// Fast-forward stays locked for the whole trip and is unlocked only on arrival, so
 				// an early exit from MOVING would leave it locked.
-				GameManager.Instance.LockFastFoward();
+				GameManager.Instance.LockFastForward();
 
 				m_StateCurrent = State.MOVING;
 			}
@@ -206,7 +206,7 @@ public class DrillingMachine : InteractiveObject
 
 				m_Animator.SetBool("Run", false);
 
-				GameManager.Instance.UnLockFastFoward();
+				GameManager.Instance.UnLockFastForward();
 
 				m_StateCurrent = State.IDLE;
 
@@ -340,7 +340,7 @@ public class DrillingMachine : InteractiveObject
 
 			foreach(DrillingMachinePath drillingMachinePath in m_Paths)
 			{
-				drillingMachinePath.IsHightlighted = true;
+				drillingMachinePath.IsHighlighted = true;
 			}
 		}
 	}
@@ -353,7 +353,7 @@ public class DrillingMachine : InteractiveObject
 
 			foreach(DrillingMachinePath drillingMachinePath in m_Paths)
 			{
-				drillingMachinePath.IsHightlighted = false;
+				drillingMachinePath.IsHighlighted = false;
 			}
 		}
 	}

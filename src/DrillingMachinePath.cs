@@ -174,7 +174,7 @@ public class DrillingMachinePath
 		m_PathMesh.GetComponent<MeshFilter>().mesh = mesh;
 	}
 
-	public bool IsHightlighted
+	public bool IsHighlighted
 	{
 		get
 		{

@@ -63,14 +63,14 @@ public class GameManager : Singleton<GameManager> {
 	protected bool m_InFastForward;
 	protected bool m_FastForwardSuspended = false;
 
-	protected bool m_FastFowardLock = false;
+	protected bool m_FastForwardLock = false;
 	/// <summary>
 	/// Counts nested lock requests. Only the first lock and the last unlock change state, so each
-	/// LockFastFoward call must be paired with one UnLockFastFoward call.
+	/// LockFastForward call must be paired with one UnLockFastForward call.
 	/// </summary>
-	protected int m_FastFowardLockCount = 0;
+	protected int m_FastForwardLockCount = 0;
 
-	protected FastForwardLock m_FastFowardLockIcon;
+	protected FastForwardLock m_FastForwardLockIcon;
 
 	/// <summary>Defines the ContactTimeDelayDefault.</summary>
 	public float m_ContactTimeDelayDefault { get; set; }
@@ -218,7 +218,7 @@ public class GameManager : Singleton<GameManager> {
 
 		m_GameStateCurrent = GameState.INITIALIZATION;
 		if(GameObject.FindObjectOfType<FastForwardLock>() != null){
-			this.m_FastFowardLockIcon = GameObject.FindObjectOfType<FastForwardLock>();
+			this.m_FastForwardLockIcon = GameObject.FindObjectOfType<FastForwardLock>();
 		}
 		TurnOffFastForward ();
 	}
@@ -318,7 +318,7 @@ public class GameManager : Singleton<GameManager> {
 				CreateInGameTeamFromBackUp();
 				CreateInGameInventoryFromBackUp();
 
-				hud.ShowFastFowardButton();
+				hud.ShowFastForwardButton();
 				// Ugly method to clear preparation Screen icons
 
 				HidePreparationGlows();
@@ -372,7 +372,7 @@ public class GameManager : Singleton<GameManager> {
 						CreateInGameInventory(preparationScreen);
 						CreateInGameTeam(preparationScreen);
 
-						HUD.Instance.ShowFastFowardButton();
+						HUD.Instance.ShowFastForwardButton();
 
 						// Ugly method to clear preparation Screen icons
 						HidePreparationGlows();
@@ -387,7 +387,7 @@ public class GameManager : Singleton<GameManager> {
 						m_GameStateCurrent = GameState.IN_GAME;
 					}
 					else {
-						preparationScreen.SwitchToInventoryBuidler();
+						preparationScreen.SwitchToInventoryBuilder();
 					}
 				}
 				else {
@@ -755,7 +755,7 @@ public class GameManager : Singleton<GameManager> {
 		// A time scale of 0 freezes scaled time. Update still runs, so the pause menu keeps
 		// answering clicks.
 		Time.timeScale = 0;
-		Singleton<HUD>.Instance.HideFastFowardButton();
+		Singleton<HUD>.Instance.HideFastForwardButton();
 		m_GameStateCurrent =  GameState.PAUSE_SCREEN;
 	}
 
@@ -764,7 +764,7 @@ public class GameManager : Singleton<GameManager> {
 	/// </summary>
 	public void ResumeGame() {
 		Time.timeScale = 1;
-		Singleton<HUD>.Instance.ShowFastFowardButton();
+		Singleton<HUD>.Instance.ShowFastForwardButton();
 		m_GameStateCurrent = GameState.IN_GAME;
 	}
 
@@ -854,7 +854,7 @@ public class GameManager : Singleton<GameManager> {
 
 
 			// While locked, fast forward can still be turned off but not on.
-			if(m_FastFowardLock) {
+			if(m_FastForwardLock) {
 				return;
 			}
 			Time.timeScale = m_FastForwardSpeed * 2f;
@@ -877,7 +877,7 @@ public class GameManager : Singleton<GameManager> {
 	
 	private void TurnOnFastForward()
 	{
-		if(m_FastFowardLock) {
+		if(m_FastForwardLock) {
 			return;
 		}
 		if(!m_InFastForward) {
@@ -909,27 +909,27 @@ public class GameManager : Singleton<GameManager> {
 		}
 	}
 
-	public void LockFastFoward(){
+	public void LockFastForward(){
 		Debug.Log("Locking FastFoward");
 
-		m_FastFowardLockCount ++;
+		m_FastForwardLockCount ++;
 		// Only the first nested lock turns fast forward off and shows the icon.
-		if(m_FastFowardLockCount == 1) {
-			m_FastFowardLock = true;
+		if(m_FastForwardLockCount == 1) {
+			m_FastForwardLock = true;
 			TurnOffFastForward();
-			this.m_FastFowardLockIcon.Show();
+			this.m_FastForwardLockIcon.Show();
 		}
 
 	}
 	
-	public void UnLockFastFoward(){
-		m_FastFowardLockCount --;
+	public void UnLockFastForward(){
+		m_FastForwardLockCount --;
 		// Unlocking does not restore fast forward. It only lets the player turn it back on.
-		if(m_FastFowardLockCount == 0) {
+		if(m_FastForwardLockCount == 0) {
 			Debug.Log("Unlocking FastFoward");
 
-			m_FastFowardLock = false;
-			this.m_FastFowardLockIcon.Hide();
+			m_FastForwardLock = false;
+			this.m_FastForwardLockIcon.Hide();
 		}
 	}
 

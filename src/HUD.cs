@@ -88,7 +88,7 @@ public class HUD : Singleton<HUD>
 		m_FastForwardButtonGameObject = transform.FindChild("FastForward").gameObject;
 		if (m_FastForwardButtonGameObject)
 		{
-			// Fast-forward starts hidden and appears only through ShowFastFowardButton.
+			// Fast-forward starts hidden and appears only through ShowFastForwardButton.
 			m_FastForwardButtonGameObject.SetActive(false);
 		}
 		else
@@ -325,12 +325,12 @@ public class HUD : Singleton<HUD>
 		m_PauseScreen.UpdateSoundButtonState();
 	}
 
-	public void ShowFastFowardButton()
+	public void ShowFastForwardButton()
 	{
 		m_FastForwardButtonGameObject.SetActive(true);
 	}
 
-	public void HideFastFowardButton()
+	public void HideFastForwardButton()
 	{
 		m_FastForwardButtonGameObject.SetActive(false);
 	}

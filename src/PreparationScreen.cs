@@ -77,7 +77,7 @@ public class PreparationScreen : Singleton<PreparationScreen>
 
             if (m_InventoryBuilderButton.collider2D.OverlapPoint(contact)) {
 
-                // Switching tabs here repeats SwitchToInventoryBuidler step for step; keep both in
+                // Switching tabs here repeats SwitchToInventoryBuilder step for step; keep both in
                 // step if either changes.
                 InventoryDisplayed = true;
 
@@ -211,7 +211,7 @@ public class PreparationScreen : Singleton<PreparationScreen>
     /// </summary>
     public bool InventoryDisplayed { get; set; }
 
-    public void SwitchToInventoryBuidler()
+    public void SwitchToInventoryBuilder()
     {
         InventoryDisplayed = true;
 

@@ -100,7 +100,7 @@ public class Trampoline_Bottom : InteractiveObject
                 // Rearms the one-shot bounce animation for this jump before the character moves.
                 m_AnimationPlayed = false;
                 m_TimerCurrent = 0.0f;
-                GameManager.Instance.LockFastFoward();
+                GameManager.Instance.LockFastForward();
                 charControl.PrepareToBounce(transform.position, m_BounceToTheLeft);
             }
         }
