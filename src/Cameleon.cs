@@ -14,7 +14,7 @@ public class Cameleon : Character
 
   private void Start()
   {
-    m_CharacterType = 3;
+    m_CharacterType = (int)CharacterTypes.CAMELEON;
     m_DefaultMaterial = renderer.material;
     if(!m_DefaultMaterial)
       Debug.LogError("[Cameleon] Can't get default material");

@@ -172,9 +172,9 @@ public class GameManager : Singleton<GameManager> {
 		m_SafeMoney = 0;
 
 		// Inventory Initialization
-		m_InGameInventory = new InventoryItem[5];
+		m_InGameInventory = new InventoryItem[Inventory.nbInventoryMaxSize];
 		// Three slots to match the team backup and the preparation screen's character slots.
-		m_InGameTeam = new Item[3];
+		m_InGameTeam = new Item[Team.nbTeamMaxSize];
 
 		IsCameraLockedOnCharacter = true;
 
@@ -972,7 +972,7 @@ public class GameManager : Singleton<GameManager> {
 	protected void CreateInGameInventory(PreparationScreen preparationScreen) {
 		// Create a new inventory for further replay.
 		if(m_InventoryBackUp == null) {
-			m_InventoryBackUp = new InventoryItem[5];
+			m_InventoryBackUp = new InventoryItem[Inventory.nbInventoryMaxSize];
 		}
 		
 		Item helicopterItem = null;
@@ -980,7 +980,7 @@ public class GameManager : Singleton<GameManager> {
 		
 		// Clean Inventory to remove duplicates.
 		int latestIndex = 0;
-		for(int i = 0; i < 5; ++i) {
+		for(int i = 0; i < Inventory.nbInventoryMaxSize; ++i) {
 			Item itemFromPreparationScreen = preparationScreen.GetItemAt(i);
 			if(itemFromPreparationScreen != null) {
 				if(itemFromPreparationScreen.Tag == (int)Core.ItemType.HELICOPTER) {
@@ -1048,7 +1048,7 @@ public class GameManager : Singleton<GameManager> {
 	/// Create the team from the backup, good for replay.
 	/// </summary>
 	protected void CreateInGameTeamFromBackUp() {
-		for(int i = 0; i < 3; ++i) {
+		for(int i = 0; i < Team.nbTeamMaxSize; ++i) {
 			Item item = m_TeamBackUp[i];
 			if(item != null) {
 				Character character = null;
@@ -1101,9 +1101,9 @@ public class GameManager : Singleton<GameManager> {
 		if(m_TeamBackUp == null) {
 			// The array is created once and then overwritten on each validation, so the latest
 			// picks become the replay team.
-			m_TeamBackUp = new Item[3];
+			m_TeamBackUp = new Item[Team.nbTeamMaxSize];
 		}
-		for(int i = 0; i < 3; ++i) {
+		for(int i = 0; i < Team.nbTeamMaxSize; ++i) {
 			Item item = preparationScreen.GetCharacterAt(i);
 			if(item != null) {
 				Character character = null;
@@ -1157,7 +1157,7 @@ public class GameManager : Singleton<GameManager> {
 	/// </summary>
 	/// <returns><c>true</c> if this instance has needed item the specified item; otherwise, <c>false</c>.</returns>
 	public bool HasNeededItem(Item item) {
-		for(int i = 0; i < 5; ++i) {
+		for(int i = 0; i < Inventory.nbInventoryMaxSize; ++i) {
 			InventoryItem inventoryItem = m_InGameInventory[i];
 			if(inventoryItem.m_Item != null && inventoryItem.m_Item == item) {
 				// A unique tool is always available once owned. A stacked tool needs at least one
@@ -1174,7 +1174,7 @@ public class GameManager : Singleton<GameManager> {
 	/// Remove one unit of a certain Item from stack.
 	/// </summary>
 	public void UseTool(Item item) {
-		for(int i = 0; i < 5; ++i) {
+		for(int i = 0; i < Inventory.nbInventoryMaxSize; ++i) {
 			InventoryItem inventoryItem = m_InGameInventory[i];
 			if(inventoryItem.m_Item != null && inventoryItem.m_Item == item) {
 				// Unique tools are never consumed.
@@ -1220,7 +1220,7 @@ public class GameManager : Singleton<GameManager> {
 
 	public int GetInventoryCost() {
 		int sum = 0;
-		for(int i = 0; i < 5; ++i) {
+		for(int i = 0; i < Inventory.nbInventoryMaxSize; ++i) {
 			// Cost is read from the backup, so the helicopter and drilling machine are charged
 			// too.
 			InventoryItem inventoryItem = m_InventoryBackUp[i];

@@ -14,9 +14,9 @@ public class InGameInventory : BaseClass
     protected Item[] m_Inventory;
     private void Awake()
     {
-        m_Slots = new InGameInventorySlot[5];
-        m_Inventory = new Item[5];
-        for (uint i = 0; i < 5; i++)
+        m_Slots = new InGameInventorySlot[Inventory.nbInventoryMaxSize];
+        m_Inventory = new Item[Inventory.nbInventoryMaxSize];
+        for (uint i = 0; i < Inventory.nbInventoryMaxSize; i++)
         {
             m_Slots[i] = gameObject.transform.FindChild("Slot" + i).GetComponent<InGameInventorySlot>();
         }

@@ -13,8 +13,8 @@ public class InGameTeam : BaseClass
     protected Item[] m_Inventory;
     private void Awake()
     {
-        m_Slots = new InGameTeamSlot[3];
-        m_Inventory = new Item[3];
+        m_Slots = new InGameTeamSlot[Team.nbTeamMaxSize];
+        m_Inventory = new Item[Team.nbTeamMaxSize];
         for (uint i = 0; i < m_Slots.Length; i++)
         {
             m_Slots[i] = gameObject.transform.FindChild("Slot" + i).GetComponent<InGameTeamSlot>();

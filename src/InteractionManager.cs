@@ -146,15 +146,14 @@ public class InteractionManager : Singleton<InteractionManager> {
 					if (item != null) {
 						Cameleon cameleon = m_SelectedCharacter as Cameleon;
 						if (cameleon) {
-							// Item tags 4 and 8 are compared as raw numbers; only the Cameleon
-							// reacts to HUD items.
-							if (item.Tag == 4) {
+							// Only the Cameleon reacts to HUD items.
+							if (item.Tag == (int)Core.ItemType.DISGUISE) {
 								// Disguise starts only once; clicking again while disguised does
 								// nothing.
 								if (!cameleon.IsDisguised()) {
 									cameleon.StartDisguise();
 								}
-							} else if (item.Tag == 8) {
+							} else if (item.Tag == (int)Core.ItemType.LAXATIVE) {
 								cameleon.DropLaxative();
 							}
 						}

@@ -76,7 +76,7 @@ public class LevelSelectionScreen : Singleton<LevelSelectionScreen>
 			m_LevelIcons[levelIconIndex] = levelIconsParent.FindChild("Icon" + levelIconIndex).GetComponent<LevelIcon>();
 			// Icons start at the NEXT_RESERVE anchor so they slide in from the right on the first
 			// animation.
-			m_LevelIcons[levelIconIndex].transform.position = m_LevelIconPositions[4];
+			m_LevelIcons[levelIconIndex].transform.position = m_LevelIconPositions[(int)LevelIconPosition.NEXT_RESERVE];
 		}
 
 		// Initialize parameters
@@ -122,7 +122,7 @@ public class LevelSelectionScreen : Singleton<LevelSelectionScreen>
 
         // Places the selected icon at NEXT before the snap below;
         // ChangeIconPositionDependingOnSelection then overwrites every icon position.
-        m_LevelIcons[m_SelectedLevelIndex].transform.position = m_LevelIconPositions[3];
+        m_LevelIcons[m_SelectedLevelIndex].transform.position = m_LevelIconPositions[(int)LevelIconPosition.NEXT];
 		ChangeIconPositionDependingOnSelection();
 
 		InitializeLevelIcons();
