@@ -146,7 +146,7 @@ public class CharacterControl : BaseClass
 
     public void OnCollision(Collision2D other) {
         if (m_MovementCurrent == Movement.WALK || m_MovementCurrent == Movement.WALK_UNTIL_COLLISION) {
-            Vector2 facing = (Vector2)(new Vector3(1.0f, 0.0f));
+            Vector2 facing = new Vector2(1.0f, 0.0f);
             if (!m_FacingRight) {
                 facing *= -1.0f;
             }

@@ -55,7 +55,7 @@ public class CharacterTimer : BaseClass
 	public void UpdateTimer(float currentTime, float maximumTime)
 	{
 		// Update sticks
-		float timeInterval = maximumTime * 1f / m_Sticks.Length;
+		float timeInterval = maximumTime / m_Sticks.Length;
 		// Truncates toward zero and then lights sticks 0..n inclusive, so at least one stick shows
 		// as soon as currentTime is non-negative. With maximumTime 8 and currentTime 2.5, the
 		// interval is 1, n is 2 and three sticks light.

@@ -647,7 +647,7 @@ public class GameManager : Singleton<GameManager> {
 
 			// get to zero eventually.
 			if (m_RemainingSlideCurrent.sqrMagnitude <= m_RemainingSlideMinimum) {
-				m_RemainingSlideCurrent = (Vector3)Vector2.zero;
+				m_RemainingSlideCurrent = Vector3.zero;
 			}
 			else {
 				cameraManager.Slide ((Vector2)m_RemainingSlideCurrent);

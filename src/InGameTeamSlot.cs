@@ -41,7 +41,7 @@ public class InGameTeamSlot : BaseClass
 
         // Matches by comparing the item tag's integer value to the selected character's type
         // value, so the two enums must share numbering.
-        bool highlight = (int)item.Tag == (int)Singleton<InteractionManager>.Instance.SelectedCharacter.GetType();
+        bool highlight = item.Tag == (int)Singleton<InteractionManager>.Instance.SelectedCharacter.GetType();
 
         if (highlight)
         {

@@ -104,11 +104,9 @@ public class LaserCreatorVertical : MonoBehaviour {
 	void AdjustBeam()
 	{
 		Vector3 scale = transform.localScale;
-		float lengthCurrent = m_LengthCurrent;
-		float lengthPrevious = m_LengthPrevious;
 
 		// Scale is relative to the previous length: length 4 to 8 with scale.x 2 gives 4.
-		scale.x = lengthCurrent * scale.x / lengthPrevious;
+		scale.x = m_LengthCurrent * scale.x / m_LengthPrevious;
 
 		if(scale.x == 0)
 			scale.x = 1;

@@ -59,7 +59,7 @@ public class Safer : InteractiveObject
 
                 m_IsActive = false;
 
-                GameManager gameManager = GameManager.Instance as GameManager;
+                GameManager gameManager = GameManager.Instance;
                 
                 gameManager.SafeMoney = m_Money;
 

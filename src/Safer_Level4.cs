@@ -58,7 +58,7 @@ public class Safer_Level4 : InteractiveObject
 
                 m_IsActive = false;
 
-                GameManager gameManager = GameManager.Instance as GameManager;
+                GameManager gameManager = GameManager.Instance;
 
                 gameManager.SafeMoney = m_Money;
 

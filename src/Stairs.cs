@@ -52,7 +52,7 @@ public class Stairs : InteractiveObject
 		// A climbing Chacker cannot take the stairs; every other character can.
 		if (character as Chacker)
 		{
-			ChackerControl chackerControl = character.transform.GetComponent<ChackerControl>() as ChackerControl;
+			ChackerControl chackerControl = character.transform.GetComponent<ChackerControl>();
 			if (chackerControl.IsClimbing())
 			{
 				return false;

@@ -17,9 +17,7 @@ public class Trampoline_Bottom : InteractiveObject
 
     private void Awake()
     {
-        Transform child = transform.FindChild("Trampoline");
-
-        m_Trampoline = child.gameObject;
+        m_Trampoline = transform.FindChild("Trampoline").gameObject;
         UnsetTrampoline();
     }
 

@@ -43,8 +43,7 @@ public class Window : InteractiveObject
 
         // The smoke emitter is also a sibling named "Smoke"; FixedUpdate reads it every tick, so
         // it has to exist.
-        Transform child = transform.parent.FindChild("Smoke");
-        m_SmokeEmitter = child.particleSystem as ParticleSystem;
+        m_SmokeEmitter = transform.parent.FindChild("Smoke").particleSystem;
     }
 
     protected override bool IsCompatible(Character character)
