@@ -81,12 +81,12 @@ public class BezierCurve
 		return length;
 	}
 
-	protected int Factorial(int uinteger)
+	protected int Factorial(int n)
 	{
 		int value = 1;
-		for (; uinteger > 1; uinteger--)
+		for (; n > 1; n--)
 		{
-			value *= uinteger;
+			value *= n;
 		}
 		return value;
 	}

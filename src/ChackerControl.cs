@@ -12,7 +12,7 @@ public class ChackerControl : CharacterControl {
 
     public bool m_Climbing;
     protected bool m_ClimbingRight;
-    protected float m_DefaultMass;
+    protected float m_DefaultGravityScale;
     protected float m_HeightClimbingMin;
     protected float m_HeightClimbingMax;
 
@@ -183,7 +183,7 @@ public class ChackerControl : CharacterControl {
         transform.parent.position = target;
         // The gravity scale is saved here and restored by StopClimbing; starting a second climb
         // before stopping would save 0 and lose the original value.
-        m_DefaultMass = transform.parent.rigidbody2D.gravityScale;
+        m_DefaultGravityScale = transform.parent.rigidbody2D.gravityScale;
         transform.parent.rigidbody2D.gravityScale = 0.0f;
         
         SetClimbingLimits(min, max);
@@ -195,7 +195,7 @@ public class ChackerControl : CharacterControl {
         Debug.Log("Stop Climbing");
         transform.parent.position = target;
         m_Climbing = false;
-        transform.parent.rigidbody2D.gravityScale = m_DefaultMass;
+        transform.parent.rigidbody2D.gravityScale = m_DefaultGravityScale;
         SetCurrentMovement(Movement.IDLE);
         m_Animator.SetTrigger("StopClimbing");
     }

@@ -429,42 +429,42 @@ public class Core
         /*
          * Arcade.
          */
-        LevelConfig tutorialLevelConfig = default(LevelConfig);
+        LevelConfig arcadeLevelConfig = default(LevelConfig);
 
         // An index of -1 marks the arcade config. SaveLevel and GetStoryLevelStats skip any level
         // with this index.
-        tutorialLevelConfig.m_Index     = -1;
+        arcadeLevelConfig.m_Index     = -1;
         // "All" is the key that GetLevelConfig falls back to for any unknown scene name, so this
         // entry must exist.
-        tutorialLevelConfig.m_Scene     = "All";
-        tutorialLevelConfig.m_Name      = "???";
-        tutorialLevelConfig.m_Icon      = Resources.Load<Material>("Tools/Tool_Trampoline");
-        tutorialLevelConfig.m_Money     = 1000;
-        tutorialLevelConfig.m_ThresholdFirst = 1500;
-        tutorialLevelConfig.m_ThresholdSecond = 2000;
+        arcadeLevelConfig.m_Scene     = "All";
+        arcadeLevelConfig.m_Name      = "???";
+        arcadeLevelConfig.m_Icon      = Resources.Load<Material>("Tools/Tool_Trampoline");
+        arcadeLevelConfig.m_Money     = 1000;
+        arcadeLevelConfig.m_ThresholdFirst = 1500;
+        arcadeLevelConfig.m_ThresholdSecond = 2000;
 
         // The arcade config allows every tool and every character.
-        tutorialLevelConfig.m_ItemsAllowed = new List<Item>();
-        tutorialLevelConfig.m_ItemsAllowed.Add(m_Items[ItemType.LOCK_PICKING_HOOK]);
-        tutorialLevelConfig.m_ItemsAllowed.Add(m_Items[ItemType.CUTTING_PLIERS]);
-        tutorialLevelConfig.m_ItemsAllowed.Add(m_Items[ItemType.DRILL]);
-        tutorialLevelConfig.m_ItemsAllowed.Add(m_Items[ItemType.TRAMPOLINE]);
-        tutorialLevelConfig.m_ItemsAllowed.Add(m_Items[ItemType.DRILLING_MACHINE]);
-        tutorialLevelConfig.m_ItemsAllowed.Add(m_Items[ItemType.DYNAMITE]);
-        tutorialLevelConfig.m_ItemsAllowed.Add(m_Items[ItemType.DISGUISE]);
-        tutorialLevelConfig.m_ItemsAllowed.Add(m_Items[ItemType.LAXATIVE]);
-        tutorialLevelConfig.m_ItemsAllowed.Add(m_Items[ItemType.HELICOPTER]);
-        tutorialLevelConfig.m_ItemsAllowed.Add(m_Items[ItemType.CAT_PAW]);
+        arcadeLevelConfig.m_ItemsAllowed = new List<Item>();
+        arcadeLevelConfig.m_ItemsAllowed.Add(m_Items[ItemType.LOCK_PICKING_HOOK]);
+        arcadeLevelConfig.m_ItemsAllowed.Add(m_Items[ItemType.CUTTING_PLIERS]);
+        arcadeLevelConfig.m_ItemsAllowed.Add(m_Items[ItemType.DRILL]);
+        arcadeLevelConfig.m_ItemsAllowed.Add(m_Items[ItemType.TRAMPOLINE]);
+        arcadeLevelConfig.m_ItemsAllowed.Add(m_Items[ItemType.DRILLING_MACHINE]);
+        arcadeLevelConfig.m_ItemsAllowed.Add(m_Items[ItemType.DYNAMITE]);
+        arcadeLevelConfig.m_ItemsAllowed.Add(m_Items[ItemType.DISGUISE]);
+        arcadeLevelConfig.m_ItemsAllowed.Add(m_Items[ItemType.LAXATIVE]);
+        arcadeLevelConfig.m_ItemsAllowed.Add(m_Items[ItemType.HELICOPTER]);
+        arcadeLevelConfig.m_ItemsAllowed.Add(m_Items[ItemType.CAT_PAW]);
         
-        tutorialLevelConfig.m_CharactersAllowed = new List<Item>();
-        tutorialLevelConfig.m_CharactersAllowed.Add(m_Characters[CharacterType.THIEF]);
-        tutorialLevelConfig.m_CharactersAllowed.Add(m_Characters[CharacterType.ENGINEER]);
-        tutorialLevelConfig.m_CharactersAllowed.Add(m_Characters[CharacterType.CAMELEON]);
-        tutorialLevelConfig.m_CharactersAllowed.Add(m_Characters[CharacterType.CHACKER]);
+        arcadeLevelConfig.m_CharactersAllowed = new List<Item>();
+        arcadeLevelConfig.m_CharactersAllowed.Add(m_Characters[CharacterType.THIEF]);
+        arcadeLevelConfig.m_CharactersAllowed.Add(m_Characters[CharacterType.ENGINEER]);
+        arcadeLevelConfig.m_CharactersAllowed.Add(m_Characters[CharacterType.CAMELEON]);
+        arcadeLevelConfig.m_CharactersAllowed.Add(m_Characters[CharacterType.CHACKER]);
 
         // Configs are keyed by scene name. Storing a second config with the same m_Scene would
         // silently replace the first one.
-        m_LevelConfigs[tutorialLevelConfig.m_Scene] = tutorialLevelConfig;
+        m_LevelConfigs[arcadeLevelConfig.m_Scene] = arcadeLevelConfig;
 
         /*
          * Level 1: Miami 1.

@@ -28,18 +28,18 @@ public class ElectricalBox : Controller
     
     public override bool Interact(Character character)
     {
-        CharacterControl chacker = GetCharacterControl(character);
+        CharacterControl characterControl = GetCharacterControl(character);
 
         // The first call only orders the walk; cutting advances once the character reaches
         // CRACK_PANEL_BOARD.
-        if (chacker.IsWaitingForOrder())
+        if (characterControl.IsWaitingForOrder())
         {
-            chacker.OnDoubleClick(transform.position);
-            chacker.SetCurrentMovement(CharacterControl.Movement.WALK_TO_OTHER_MOVEMENT);
-            chacker.SetNextMovement(CharacterControl.Movement.CRACK_PANEL_BOARD);
+            characterControl.OnDoubleClick(transform.position);
+            characterControl.SetCurrentMovement(CharacterControl.Movement.WALK_TO_OTHER_MOVEMENT);
+            characterControl.SetNextMovement(CharacterControl.Movement.CRACK_PANEL_BOARD);
             m_TimerCurrent = 0;
         }
-        else if (chacker.GetCurrentMovement() == CharacterControl.Movement.CRACK_PANEL_BOARD)
+        else if (characterControl.GetCurrentMovement() == CharacterControl.Movement.CRACK_PANEL_BOARD)
         {
             // Zero timer marks the first cutting frame, so sound and animation start once.
             if (m_TimerCurrent == 0)
@@ -63,7 +63,7 @@ public class ElectricalBox : Controller
                 {
                     controllable.OnControllerTrigger();
                 }
-                chacker.SetCurrentMovement(CharacterControl.Movement.IDLE);
+                characterControl.SetCurrentMovement(CharacterControl.Movement.IDLE);
                 SetActive(false);
                 character.Animator.SetBool("BackUsing", false);
                 Singleton<SoundManager>.Instance.Stop("Sound_Cutting_Electrical_Box");

@@ -123,10 +123,9 @@ public class HUD : Singleton<HUD>
 			float size = screenHeightPercentage * 0.1f;
 			m_PauseButtonGameObject.transform.localScale = new Vector3(size, size, 1.0f);
 			
-			// Camera position plus half-width and half-height is the top right corner despite the
-			// variable name.
-			Vector3 topLeftCorner = Camera.main.transform.position + new Vector3(cameraWidth, cameraHeight, 0.0f);
-			m_PauseButtonGameObject.transform.position = topLeftCorner + new Vector3(-size * 0.75f, -size * 0.56f, 5.0f);
+			// Camera position plus half-width and half-height is the top right corner.
+			Vector3 topRightCorner = Camera.main.transform.position + new Vector3(cameraWidth, cameraHeight, 0.0f);
+			m_PauseButtonGameObject.transform.position = topRightCorner + new Vector3(-size * 0.75f, -size * 0.56f, 5.0f);
 			ChangePauseButtonIcon();
 		}
 
@@ -166,8 +165,8 @@ public class HUD : Singleton<HUD>
 			m_FastForwardButtonGameObject.transform.localScale = new Vector3(size, size, 1.0f);
 
 			// This is the bottom left corner; the button sits one size in from both edges.
-			Vector3 downRightCorner = Camera.main.transform.position + new Vector3(-cameraWidth, -cameraHeight, 0.0f);
-			m_FastForwardButtonGameObject.transform.position = downRightCorner + new Vector3(size, size, 5.0f);
+			Vector3 bottomLeftCorner = Camera.main.transform.position + new Vector3(-cameraWidth, -cameraHeight, 0.0f);
+			m_FastForwardButtonGameObject.transform.position = bottomLeftCorner + new Vector3(size, size, 5.0f);
 		}
 
 		if (m_ReperagePopup && m_ReperagePopup.activeInHierarchy)
@@ -189,8 +188,8 @@ public class HUD : Singleton<HUD>
 			m_Alert.transform.localScale = new Vector3(width, height, 1.0f);
 			
 			// The alert is centred on the camera, pushed 6 units along z.
-			Vector3 topCenter = Camera.main.transform.position + new Vector3(0.0f, 0.0f, 6.0f);
-			m_Alert.transform.position = topCenter;
+			Vector3 center = Camera.main.transform.position + new Vector3(0.0f, 0.0f, 6.0f);
+			m_Alert.transform.position = center;
 		}
 	}
 
@@ -371,9 +370,9 @@ public class HUD : Singleton<HUD>
 		}
 	}
 	
-	public void SetCinematic(Cinematic m)
+	public void SetCinematic(Cinematic cinematic)
 	{
-		m_Cinematic = m.gameObject;
+		m_Cinematic = cinematic.gameObject;
 	}
 	
 	public void StartAlert()

@@ -14,7 +14,7 @@ public class Helicopter : InteractiveObject
 
     protected HelicopterState m_HelicopterState;
     protected Character m_CharacterInHelicopter;
-    protected float m_HoveringStart;
+    protected float m_HoveringTime;
 
     protected float m_XLimit;
 
@@ -98,8 +98,8 @@ public class Helicopter : InteractiveObject
                 // Once at altitude, the carried character is told it may fall, which is needed
                 // before it can later be dropped.
                 m_CharacterInHelicopter.transform.GetComponent<CharacterControl>().ReadyToFall();
-                m_HoveringStart += Time.deltaTime;
-                Hover(m_HoveringStart);
+                m_HoveringTime += Time.deltaTime;
+                Hover(m_HoveringTime);
             }
         }
         else if (m_HelicopterState == HelicopterState.IDLE)
@@ -109,8 +109,8 @@ public class Helicopter : InteractiveObject
             // character's ability to act on the helicopter when it stops.
             m_CharacterInHelicopter.AddSurroundingInteractiveObject(this);
 
-            m_HoveringStart += Time.deltaTime;
-            Hover(m_HoveringStart);
+            m_HoveringTime += Time.deltaTime;
+            Hover(m_HoveringTime);
 
             // Level out while idle; MOVING and LEAVING tilt through AdjustRotation instead.
             transform.localRotation = m_DefaultRotation;
@@ -122,8 +122,8 @@ public class Helicopter : InteractiveObject
             // Remove control when helicopter moves
             m_CharacterInHelicopter.RemoveSurroundingInteractiveObject(this);
 
-            m_HoveringStart += Time.deltaTime;
-            Hover(m_HoveringStart);
+            m_HoveringTime += Time.deltaTime;
+            Hover(m_HoveringTime);
 
             AdjustPosition();
             AdjustRotation();
@@ -131,8 +131,8 @@ public class Helicopter : InteractiveObject
         else if (m_HelicopterState == HelicopterState.LEAVING)
         {
 
-            m_HoveringStart += Time.deltaTime;
-            Hover(m_HoveringStart);
+            m_HoveringTime += Time.deltaTime;
+            Hover(m_HoveringTime);
 
             AdjustRotation();
             AdjustPosition();

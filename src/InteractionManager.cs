@@ -66,21 +66,21 @@ public class InteractionManager : Singleton<InteractionManager> {
 		}
 		else
 		{
-			IList<GameObject> clonelist = new List<GameObject>();
+			IList<GameObject> sceneCharacters = new List<GameObject>();
 			foreach(GameObject c in m_Characters)
 			{
 				// Objects whose name contains "Clone" are skipped, so only the characters placed
 				// in the scene can be selected and updated.
 				if(!c.name.Contains("Clone"))
 				{
-					clonelist.Add(c);
+					sceneCharacters.Add(c);
 				}
 			}
 			
-			m_Characters = new GameObject[clonelist.Count];
-			for(int i=0;i<clonelist.Count;i++)
+			m_Characters = new GameObject[sceneCharacters.Count];
+			for(int i=0;i<sceneCharacters.Count;i++)
 			{
-				m_Characters[i] = clonelist[i];
+				m_Characters[i] = sceneCharacters[i];
 			}
 			
 			Debug.Log("Characters count : "+m_Characters.Length);
@@ -187,11 +187,11 @@ public class InteractionManager : Singleton<InteractionManager> {
 							}
 							else
 							{
-								Item i = hud.GetClickedCharacter(target);
-								if (i != null) {
+								Item characterItem = hud.GetClickedCharacter(target);
+								if (characterItem != null) {
 									// The portrait's item tag is cast to a CharacterType, so HUD
 									// portrait tags must match that enum.
-									clickedCharacter = GameManager.Instance.GetCharacterFromType((Core.CharacterType)i.Tag);
+									clickedCharacter = GameManager.Instance.GetCharacterFromType((Core.CharacterType)characterItem.Tag);
 									if (clickedCharacter != m_SelectedCharacter) {
 										InputManager.Instance.Target((Vector2)clickedCharacter.transform.position, false);
 										m_SelectedCharacter.HideSurroundingObjectsActionIcons();

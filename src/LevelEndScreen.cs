@@ -124,8 +124,8 @@ public class LevelEndScreen : Singleton<LevelEndScreen>
 		float scale = CameraManager.ConvertScreenHeightPercentageIntoScale( 1.0f );
 		// Scales the panel to the full screen height; 7.31 is the fixed ratio between that scale
 		// and the panel's own size.
-		float buttonScale = scale / 7.31f;
-		transform.localScale = new Vector3( buttonScale, buttonScale, 1.0f );
+		float panelScale = scale / 7.31f;
+		transform.localScale = new Vector3( panelScale, panelScale, 1.0f );
 
 		// Position in front of the camera
 		transform.position = Camera.main.transform.position + new Vector3( 0.0f, 0.0f, 1.0f );

@@ -245,11 +245,11 @@ public class LevelSelectionScreen : Singleton<LevelSelectionScreen>
 
 			// Clamping the step to the remaining distance stops the icon on the anchor instead of
 			// oscillating around it.
-			float distanceZ = (currentIconPosition - targetIconPosition).magnitude;
+			float distance = (currentIconPosition - targetIconPosition).magnitude;
 			// Target has been reach this frame
-			if(distanceZ < iconDeltaX)
+			if(distance < iconDeltaX)
 			{
-				iconDeltaX = distanceZ;
+				iconDeltaX = distance;
 			}
 
 			Vector3 deltaGlobalPosition = new Vector3(iconDeltaX, 0F, 0F);

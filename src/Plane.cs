@@ -158,9 +158,9 @@ public class Plane : Controllable
   
   public bool IsLookingAtTarget(Vector2 direction)
   {
-    float minimumDillusion = 0.95f;
+    float minimumDotProduct = 0.95f;
     // Facing counts once the dot product exceeds 0.95, with both vectors assumed near unit length.
-    return Vector2.Dot(transform.right , direction) > minimumDillusion;
+    return Vector2.Dot(transform.right , direction) > minimumDotProduct;
   }
 
   public bool HasReachedPathEnd()

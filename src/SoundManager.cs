@@ -47,11 +47,11 @@ public class SoundManager : Singleton<SoundManager>
 	}
 
 
-	public void ChangeAllPitches(float p)
+	public void ChangeAllPitches(float pitch)
 	{
 		foreach(AudioSource source in m_Sources)
 		{
-			source.pitch = p;
+			source.pitch = pitch;
 		}
 	}
 
@@ -62,10 +62,10 @@ public class SoundManager : Singleton<SoundManager>
 	public void Play(string sound)
 	{
 		Transform child = transform.FindChild(sound);
-		AudioSource w = child ? child.GetComponent<AudioSource>() : null;
-		if(w)
+		AudioSource source = child ? child.GetComponent<AudioSource>() : null;
+		if(source)
 		{
-			w.Play();
+			source.Play();
 		}
 		else
 		{
@@ -80,10 +80,10 @@ public class SoundManager : Singleton<SoundManager>
 	public void Stop(string sound)
 	{
 		Transform child = transform.FindChild(sound);
-		AudioSource w = child ? child.GetComponent<AudioSource>() : null;
-		if (w)
+		AudioSource source = child ? child.GetComponent<AudioSource>() : null;
+		if (source)
 		{
-			w.Stop();
+			source.Stop();
 		}
 		else
 		{
@@ -94,11 +94,11 @@ public class SoundManager : Singleton<SoundManager>
 	public bool IsPlaying(string sound)
 	{
 		Transform child = transform.FindChild(sound);
-		AudioSource w = child ? child.GetComponent<AudioSource>() : null;
+		AudioSource source = child ? child.GetComponent<AudioSource>() : null;
 		
-		if(w)
+		if(source)
 		{
-			return w.isPlaying;
+			return source.isPlaying;
 		}
 		else
 		{
@@ -110,12 +110,12 @@ public class SoundManager : Singleton<SoundManager>
 	public bool IsCloseToFinish(string sound)
 	{
 		Transform child = transform.FindChild(sound);
-		AudioSource w = child ? child.GetComponent<AudioSource>() : null;
+		AudioSource source = child ? child.GetComponent<AudioSource>() : null;
 
-		if(w)
+		if(source)
 		{
 			// True in the last 2.5 % of the clip: for a 40 s clip, after 39 s.
-			return w.time > w.clip.length * 0.975f; // 97.5 %
+			return source.time > source.clip.length * 0.975f; // 97.5 %
 		}
 		else
 		{
